@@ -1,0 +1,7 @@
+public class LineDistance : Line
+{
+	public LineDistance()
+	{
+		type = "distance";
+	}
+}

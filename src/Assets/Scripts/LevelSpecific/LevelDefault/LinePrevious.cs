@@ -1,0 +1,7 @@
+public class LinePrevious : Line
+{
+	public LinePrevious()
+	{
+		type = "previous";
+	}
+}

@@ -1,0 +1,7 @@
+public class LineRecord : Line
+{
+	public LineRecord()
+	{
+		type = "record";
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EntryRedirecter : MonoBehaviour {
+
+	void Start () {
+		Application.LoadLevelAsync("entry");
+	}
+}
