@@ -142,7 +142,7 @@ public class GiftManager {
 		}
 	}
 
-	public void addProbabilityGift(string id, float chance, float chanceOutOf) {
+	public void addProbabilityGift(string id, float chance, float chanceOutOf = 1f) {
 		RuleTrueOverFalse rule = new RuleTrueOverFalse(SAVE_PREFIX + id);
 		SaveDataManager.getInstance().rules.addRule(rule);
 		if(SaveDataManager.getInstance() is SaveDataSystemSelectiveSync) {

@@ -22,6 +22,7 @@ public class OverlayManager : MonoBehaviour
         DontDestroyOnLoad(this);
 
         parseOverlays();
+        if (Settings.ALL_COSTUMES_AVAILABLE) add(typeof(OverlayFreeCostumesVersion));
     }
 
     private void parseOverlays()

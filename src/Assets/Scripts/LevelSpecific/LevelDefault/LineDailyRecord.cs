@@ -1,0 +1,7 @@
+public class LineDailyRecord : Line
+{
+	public LineDailyRecord()
+	{
+		type = "dailyrecord";
+	}
+}

@@ -1,0 +1,6 @@
+public class NumberConvert
+{
+	public static float longToFloat(long value) {
+		return (float)value;
+	}
+}

@@ -1,0 +1,5 @@
+public enum Chars
+{
+	DADDY = 0,
+	HORSE = 1
+}

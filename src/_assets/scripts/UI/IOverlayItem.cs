@@ -1,0 +1,4 @@
+public interface IOverlayItem
+{
+	void SetOverlay(Overlay overlay);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public abstract class AnimationAbstract : MonoBehaviour
+{
+	public abstract void pause();
+
+	public abstract void resume();
+}

@@ -1,0 +1,84 @@
+// Stand-in for the Everyplay plugin: supported, recording kept as state, ReadyForRecording fired on the frame after subscribing.
+using UnityEngine;
+
+public static class Everyplay
+{
+	public delegate void ReadyForRecordingDelegate(bool enabled);
+	private static ReadyForRecordingDelegate _readyForRecording;
+	private static GameObject _notifier;
+
+	public static event ReadyForRecordingDelegate ReadyForRecording
+	{
+		add
+		{
+			_readyForRecording += value;
+			if (_notifier == null)
+			{
+				_notifier = new GameObject("Everyplay");
+				Object.DontDestroyOnLoad(_notifier);
+				_notifier.AddComponent<EveryplayReadyNotifier>();
+			}
+		}
+		remove { _readyForRecording -= value; }
+	}
+
+	public static bool isRecording { get; private set; }
+	public static bool recordingMade { get; private set; }
+
+	internal static void fireReadyForRecording()
+	{
+		_readyForRecording?.Invoke(true);
+	}
+
+	public static bool IsSupported()
+	{
+		return true;
+	}
+
+	public static bool IsRecordingSupported()
+	{
+		return true;
+	}
+
+	public static void SetLowMemoryDevice(bool state)
+	{
+	}
+
+	public static void SetTargetFPS(int fps)
+	{
+	}
+
+	public static void SetMetadata(string key, object value)
+	{
+	}
+
+	public static void StartRecording()
+	{
+		isRecording = true;
+	}
+
+	public static void StopRecording()
+	{
+		recordingMade |= isRecording;
+		isRecording = false;
+	}
+
+	public static void PlayLastRecording()
+	{
+		Debug.Log("Everyplay: plays the last recording");
+	}
+
+	public static void ShowWithPath(string path)
+	{
+		Debug.Log("Everyplay: shows " + path);
+	}
+}
+
+internal sealed class EveryplayReadyNotifier : MonoBehaviour
+{
+	private void Update()
+	{
+		Destroy(gameObject);
+		Everyplay.fireReadyForRecording();
+	}
+}

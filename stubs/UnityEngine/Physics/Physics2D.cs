@@ -1,0 +1,325 @@
+// Stand-in for the Unity engine: Physics2D, RaycastHit2D, Collision2D (plain position-based bodies, joints and static ground, no body-body contacts).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public struct RaycastHit2D
+	{
+		public Vector2 point;
+		public Collider2D collider;
+
+		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+	}
+
+	public class Collision2D
+	{
+	}
+
+	public static class Physics2D
+	{
+		public static Vector2 gravity = new Vector2(0f, -9.81f);
+
+		const int uiLayer = 5, substeps = 10;
+		const float slop = 0.02f, reach = 0.1f, restSpeed = 0.05f, restTime = 0.5f;
+		static float friction = T("FRIC", 0.6f), rolling = T("ROLL", 2f), drag = T("ADRAG", 0f);
+		static float T(string n, float d) { string v = Environment.GetEnvironmentVariable(n); return v == null ? d : float.Parse(v); }
+
+		sealed class Body
+		{
+			public Rigidbody2D rb;
+			public Vector2 x0, x, prev, from, v;
+			public float a0, a, aPrev, aFrom, w, invM, invI, z0;
+			public Quaternion rot0;
+			public int id, depth;
+			public bool awake;
+			public Collider2D hit;
+			public readonly List<Point> points = new List<Point>();
+		}
+
+		sealed class Point
+		{
+			public Body body;
+			public Vector2 local;
+			public float radius, y0;
+		}
+
+		sealed class Link
+		{
+			public Joint2D joint;
+			public Body a, b;
+			public Vector2 la, lb;
+		}
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+		{
+			RaycastHit2D hit = new RaycastHit2D();
+			Vector2 dir = direction.normalized;
+			foreach (GameObject go in GameObject.live)
+			{
+				if ((layerMask & (1 << go.layer)) == 0 || !go.activeInHierarchy) continue;
+				foreach (Component c in go.components)
+				{
+					if (!(c is Collider2D col) || !col.enabled || col.destroyed) continue;
+					float t = col.raycast(origin, dir);
+					if (t >= 0f && t <= distance) { distance = t; hit.collider = col; hit.point = origin + dir * t; }
+				}
+			}
+			return hit;
+		}
+
+		internal static void simulate(float dt)
+		{
+			if (dt <= 0f) return;
+			Dictionary<Rigidbody2D, Body> bodies = new Dictionary<Rigidbody2D, Body>();
+			List<Body> all = new List<Body>();
+			List<Collider2D> colliders = new List<Collider2D>(), ground = new List<Collider2D>();
+			List<Joint2D> joints = new List<Joint2D>();
+			foreach (GameObject go in GameObject.live)
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (Component c in go.components)
+				{
+					if (c.destroyed) continue;
+					if (c is Rigidbody2D rb) { Body b = body(rb, all.Count); bodies[rb] = b; all.Add(b); }
+					else if (c is Collider2D col && col.enabled && go.layer != uiLayer) colliders.Add(col);
+					else if (c is Joint2D j && j.enabled) joints.Add(j);
+				}
+			}
+			foreach (Collider2D col in colliders)
+			{
+				Rigidbody2D rb = owner(col);
+				if (rb == null) ground.Add(col);
+				else if (bodies.TryGetValue(rb, out Body b)) shape(col, b);
+			}
+			foreach (Body b in all) mass(b);
+			int[] root = Enumerable.Range(0, all.Count).ToArray();
+			List<Link> links = new List<Link>();
+			foreach (Joint2D j in joints)
+			{
+				Rigidbody2D ra = j.GetComponent<Rigidbody2D>();
+				if (ra == null || j.connectedBody == null || !bodies.TryGetValue(ra, out Body a) || !bodies.TryGetValue(j.connectedBody, out Body b) || a == b) continue;
+				root[find(root, a.id)] = find(root, b.id);
+				links.Add(link(j, a, b));
+			}
+			foreach (IGrouping<int, Body> island in all.GroupBy(b => find(root, b.id)))
+			{
+				bool awake = island.Any(b => b.rb.isKinematic ? b.from != b.x0 || b.aFrom != b.a0 : !b.rb.sleeping);
+				foreach (Body b in island) b.awake = awake;
+			}
+			links.RemoveAll(l => !l.a.awake);
+			List<Body> moving = all.Where(b => b.awake).ToList();
+			foreach (Body b in moving)
+			{
+				b.v += b.rb.impulse * b.invM;
+				foreach (Point p in b.points) p.y0 = world(p, b.x, b.a).y;
+			}
+			float h = dt / substeps;
+			for (int s = 1; s <= substeps; s++)
+			{
+				foreach (Body b in moving)
+				{
+					b.prev = b.x;
+					b.aPrev = b.a;
+					if (b.invM == 0f)
+					{
+						b.x = b.from + (b.x0 - b.from) * ((float)s / substeps);
+						b.a = b.aFrom + (b.a0 - b.aFrom) * ((float)s / substeps);
+						continue;
+					}
+					b.v += (gravity * b.rb.gravityScale + b.rb.force * b.invM) * h;
+					b.w += b.rb.torque * b.invI * h;
+					b.x += b.v * h;
+					b.a += b.w * h;
+				}
+				foreach (Link l in links) solve(l, h);
+				foreach (Body b in moving)
+				{
+					if (b.invM == 0f) continue;
+					bool touching = false;
+					foreach (Point p in b.points) touching |= contact(p, ground);
+					b.v = (b.x - b.prev) / h;
+					b.w = (b.a - b.aPrev) / h;
+					b.w /= 1f + (touching ? rolling + drag : drag) * h;
+				}
+			}
+			List<GameObject> hits = new List<GameObject>();
+			foreach (IGrouping<int, Body> island in moving.GroupBy(b => find(root, b.id)))
+			{
+				bool still = false, slow = true;
+				foreach (Body b in island.Where(b => b.invM > 0f))
+				{
+					b.hit = null;
+					foreach (Point p in b.points)
+					{
+						Vector2 q = world(p, b.x, b.a);
+						float top = surface(ground, q.x, p.y0, out Collider2D on);
+						if (top - q.y > -slop && b.hit == null) b.hit = on;
+					}
+					if (b.hit != null && !b.rb.touching) { hits.Add(b.rb.gameObject); hits.Add(b.hit.gameObject); }
+					b.rb.touching = b.hit != null;
+					still |= b.hit != null;
+					slow &= b.v.magnitude < restSpeed && Math.Abs(b.w) < restSpeed;
+				}
+				float rest = still && slow ? island.Min(b => b.rb.rest) + dt : 0f;
+				foreach (Body b in island)
+				{
+					b.rb.rest = rest;
+					b.rb.sleeping = rest >= restTime;
+					if (b.invM > 0f) b.rb.settle(b.rb.sleeping ? new Vector2() : b.v, b.rb.sleeping ? 0f : b.w * Mathf.Rad2Deg);
+				}
+			}
+			foreach (Body b in all.OrderBy(b => b.depth))
+			{
+				if (b.awake && b.invM > 0f)
+				{
+					Transform t = b.rb.transform;
+					t.position = new Vector3(b.x.x, b.x.y, b.z0);
+					t.rotation = Quaternion.AngleAxis((b.a - b.a0) * Mathf.Rad2Deg, Vector3.forward) * b.rot0;
+				}
+				b.rb.lastPos = b.x;
+				b.rb.lastAng = b.a;
+				b.rb.lastFrame = Time.frame;
+				b.rb.force = b.rb.impulse = new Vector2();
+				b.rb.torque = 0f;
+			}
+			foreach (GameObject go in hits) go.sendMessage("OnCollisionEnter2D", new Collision2D());
+		}
+
+		static Body body(Rigidbody2D rb, int id)
+		{
+			Transform t = rb.transform;
+			Body b = new Body { rb = rb, id = id, x0 = t.position, z0 = t.position.z, rot0 = t.rotation, a0 = wrap(t.eulerAngles.z * Mathf.Deg2Rad), v = rb.velocity, w = rb.angularVelocity * Mathf.Deg2Rad };
+			b.x = b.from = b.x0;
+			b.a = b.aFrom = b.a0;
+			if (rb.lastFrame == Time.frame - 1) { b.from = rb.lastPos; b.aFrom = b.a0 - wrap(b.a0 - rb.lastAng); }
+			for (Transform u = t.parentTransform; u != null; u = u.parentTransform) b.depth++;
+			return b;
+		}
+
+		static Rigidbody2D owner(Collider2D col)
+		{
+			for (Transform t = col.transform; t != null; t = t.parentTransform)
+			{
+				Rigidbody2D rb = t.gameObject.GetComponent<Rigidbody2D>();
+				if (rb != null) return rb;
+			}
+			return null;
+		}
+
+		static void shape(Collider2D col, Body b)
+		{
+			List<Vector2> centers = new List<Vector2>();
+			List<float> radii = new List<float>();
+			col.points(centers, radii);
+			for (int i = 0; i < centers.Count; i++) b.points.Add(new Point { body = b, local = rotate(centers[i] - b.x0, -b.a0), radius = radii[i] });
+		}
+
+		static void mass(Body b)
+		{
+			if (b.rb.isKinematic) return;
+			b.invM = 1f / b.rb.mass;
+			float spread = b.points.Count == 0 ? 0.1f : Math.Max(0.01f, b.points.Average(p => p.local.sqrMagnitude / 3f + p.radius * p.radius / 2f));
+			b.invI = 1f / (b.rb.mass * spread);
+		}
+
+		static Link link(Joint2D j, Body a, Body b)
+		{
+			Vector2 anchor = j is AnchoredJoint2D aj ? aj.anchor : new Vector2(), connected = j is AnchoredJoint2D cj ? cj.connectedAnchor : new Vector2();
+			Link l = new Link { joint = j, a = a, b = b };
+			l.la = rotate((Vector2)a.rb.transform.TransformPoint(anchor) - a.x0, -a.a0);
+			l.lb = rotate((Vector2)b.rb.transform.TransformPoint(connected) - b.x0, -b.a0);
+			if (!j.seen)
+			{
+				j.seen = true;
+				j.reference = wrap(a.a0 - b.a0);
+				j.rest = (world(l.la, a) - world(l.lb, b)).magnitude;
+			}
+			return l;
+		}
+
+		static int find(int[] root, int i)
+		{
+			while (root[i] != i) i = root[i] = root[root[i]];
+			return i;
+		}
+
+		static Vector2 rotate(Vector2 v, float radians)
+		{
+			float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
+			return new Vector2(c * v.x - s * v.y, s * v.x + c * v.y);
+		}
+
+		static float wrap(float radians) { return radians - (float)Math.Round(radians / (2 * Math.PI)) * 2f * (float)Math.PI; }
+
+		static float cross(Vector2 a, Vector2 b) { return a.x * b.y - a.y * b.x; }
+
+		static Vector2 world(Vector2 local, Body b) { return b.x + rotate(local, b.a); }
+
+		static Vector2 world(Point p, Vector2 x, float a) { return x + rotate(p.local, a) - new Vector2(0f, p.radius); }
+
+		static float surface(List<Collider2D> ground, float x, float y, out Collider2D on)
+		{
+			float best = float.NegativeInfinity;
+			on = null;
+			foreach (Collider2D g in ground)
+			{
+				float top = g.top(x);
+				if (top <= y + reach && top > best) { best = top; on = g; }
+			}
+			return best;
+		}
+
+		static void push(Body a, Vector2 ra, Body b, Vector2 rb, Vector2 n, float c, float compliance)
+		{
+			float wa = a.invM + a.invI * cross(ra, n) * cross(ra, n), wb = b == null ? 0f : b.invM + b.invI * cross(rb, n) * cross(rb, n);
+			if (wa + wb + compliance <= 0f) return;
+			Vector2 p = n * (-c / (wa + wb + compliance));
+			a.x += p * a.invM;
+			a.a += a.invI * cross(ra, p);
+			if (b == null) return;
+			b.x -= p * b.invM;
+			b.a -= b.invI * cross(rb, p);
+		}
+
+		static void solve(Link l, float h)
+		{
+			Body a = l.a, b = l.b;
+			Vector2 ra = rotate(l.la, a.a), rb = rotate(l.lb, b.a), d = a.x + ra - b.x - rb;
+			float length = d.magnitude;
+			Joint2D j = l.joint;
+			if (j is SpringJoint2D spring)
+			{
+				if (length < 1e-6f) return;
+				float k = (float)Math.Pow(2 * Math.PI * Math.Max(spring.frequency, 0.01f), 2) / (a.invM + b.invM);
+				push(a, ra, b, rb, d / length, length - spring.distance, 1f / (k * h * h));
+			}
+			else if (j is DistanceJoint2D)
+			{
+				if (length > 1e-6f) push(a, ra, b, rb, d / length, length - j.rest, 0f);
+			}
+			else if (length > 1e-6f) push(a, ra, b, rb, d / length, length, 0f);
+			if (j is HingeJoint2D hinge && hinge.useLimits && a.invI + b.invI > 0f)
+			{
+				float angle = wrap(a.a - b.a - j.reference) * Mathf.Rad2Deg, lo = Math.Min(hinge.limits.min, hinge.limits.max), hi = Math.Max(hinge.limits.min, hinge.limits.max);
+				float c = (angle - Mathf.Clamp(angle, lo, hi)) * Mathf.Deg2Rad, turn = -c / (a.invI + b.invI);
+				a.a += a.invI * turn;
+				b.a -= b.invI * turn;
+			}
+		}
+
+		static bool contact(Point p, List<Collider2D> ground)
+		{
+			Body b = p.body;
+			Vector2 q = world(p, b.x, b.a);
+			float depth = surface(ground, q.x, p.y0, out _) - q.y;
+			if (depth <= 0f) return depth > -slop;
+			push(b, q - b.x, null, q, new Vector2(0f, -1f), depth, 0f);
+			q = world(p, b.x, b.a);
+			float slide = q.x - world(p, b.prev, b.aPrev).x;
+			push(b, q - b.x, null, q, new Vector2(1f, 0f), Mathf.Clamp(slide, -friction * depth, friction * depth), 0f);
+			return true;
+		}
+	}
+}
