@@ -39,8 +39,8 @@ static class Menus
 		List<GameObject> characters = new List<GameObject> { walkin("character-daddy", "animation-daddy", "level_1", false), walkin("character-horse", "animation-horse", "level_2", true) };
 		GameObject chars = Build.make("character-selector", null, UI);
 		BoxCollider2D charsArea = Build.add<BoxCollider2D>(chars);
-		charsArea.size = new Vector2(8f, 10f);
-		charsArea.offset = new Vector2(3f, 0f);
+		charsArea.size = new Vector2(8f, 8.5f);
+		charsArea.offset = new Vector2(3f, 0.75f);
 		CharacterSelector selector = Build.add<CharacterSelector>(chars);
 		selector.prefabTouchController = touch;
 		selector.characters = characters;
@@ -51,8 +51,8 @@ static class Menus
 		}
 		GameObject items = Build.make("item-selector", null, UI);
 		BoxCollider2D itemsArea = Build.add<BoxCollider2D>(items);
-		itemsArea.size = new Vector2(8f, 10f);
-		itemsArea.offset = new Vector2(-5f, 0f);
+		itemsArea.size = new Vector2(8f, 8.5f);
+		itemsArea.offset = new Vector2(-5f, 0.75f);
 		ItemSelector itemSelector = Build.add<ItemSelector>(items);
 		itemSelector.touchController = touch;
 		itemSelector.prefabClosetItem = _closetItem;
@@ -168,7 +168,6 @@ static class Menus
 		Build.at("corner-1", back, -0.5f, -0.5f);
 		Build.at("corner-2", back, 0.5f, -0.5f);
 		GameObject lit = Build.sprite("gift-lit", go.transform, 2.2f, 0.6f);
-		lit.transform.localPosition = new Vector3(0f, 1f, 0f);
 		Build.add<Rigidbody2D>(lit).isKinematic = true;
 		SpringJoint2D joint = Build.add<SpringJoint2D>(lit);
 		Build.make("connect-pos", lit.transform);
@@ -218,7 +217,7 @@ static class Menus
 		Build.text("text-2", go.transform, "GIFTS?", UI).transform.localPosition = new Vector3(0f, 2.5f, 0f);
 
 		Transform ads = tier<TierAds>("tier-ads", go.transform, -4.8f, 1);
-		texts(ads);
+		texts(ads, "5 PACKS", "WATCH A VIDEO");
 		Build.add<HintMessage>(Build.text("max-reached", ads, "MAX REACHED TODAY", UI));
 		Build.sprite("line", ads, 1.5f, 0.1f, UI);
 		texts(tier<Tier>("tier-1", go.transform, -2.4f, 1));
@@ -246,9 +245,9 @@ static class Menus
 		return go.transform;
 	}
 
-	static void texts(Transform tier)
+	static void texts(Transform tier, string title = "", string price = "")
 	{
-		Build.text("text-1", tier, string.Empty, UI).transform.localPosition = new Vector3(0f, 1f, 0f);
-		Build.text("text-2", tier, string.Empty, UI).transform.localPosition = new Vector3(0f, 0.5f, 0f);
+		Build.text("text-1", tier, title, UI).transform.localPosition = new Vector3(0f, 1f, 0f);
+		Build.text("text-2", tier, price, UI).transform.localPosition = new Vector3(0f, 0.5f, 0f);
 	}
 }

@@ -341,7 +341,7 @@ namespace UnityEngine
 		internal static void keep(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.kept = true;
+			if (go != null) go.kept = true;
 		}
 
 		static void destroyNow(Object obj)

@@ -35,6 +35,19 @@ public class CharacterSelector : MonoBehaviour {
         reloadChar();
     }
 
+    public void Start() {
+        MainUI.script.setMode(Settings.SHOW_MERCHANDISE_BTN ? MainUI.script.modeCloseWithMechandise : MainUI.script.modeClose);
+        MainUI.script.effectBtnClose.onUseTap += onCloseTap;
+    }
+
+    public void OnDestroy() {
+        MainUI.script.effectBtnClose.onUseTap -= onCloseTap;
+    }
+
+    private void onCloseTap() {
+        ManagerTransition.script.loadNewLevel(getCurrentCharLevel());
+    }
+
     public void Update() {
 
         if (_touchComponent.isDragging()) {

@@ -21,7 +21,7 @@ namespace UnityEngine
 	{
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 
-		const int uiLayer = 5, substeps = 10;
+		const int uiLayer = 5; static int substeps = (int)T("SUBS", 10);
 		const float slop = 0.02f, reach = 0.1f, restSpeed = 0.05f, restTime = 0.5f;
 		static float friction = T("FRIC", 0.6f), rolling = T("ROLL", 2f), drag = T("ADRAG", 0f);
 		static float T(string n, float d) { string v = Environment.GetEnvironmentVariable(n); return v == null ? d : float.Parse(v); }
@@ -110,10 +110,21 @@ namespace UnityEngine
 			}
 			links.RemoveAll(l => !l.a.awake);
 			List<Body> moving = all.Where(b => b.awake).ToList();
-			foreach (Body b in moving)
+			foreach (IGrouping<int, Body> island in moving.GroupBy(b => find(root, b.id)))
 			{
-				b.v += b.rb.impulse * b.invM;
-				foreach (Point p in b.points) p.y0 = world(p, b.x, b.a).y;
+				float lift = 0f;
+				foreach (Body b in island)
+				{
+					b.v += b.rb.impulse * b.invM;
+					foreach (Point p in b.points)
+					{
+						Vector2 q = world(p, b.x, b.a);
+						p.y0 = q.y;
+						if (b.invM > 0f) lift = Math.Max(lift, surface(ground, q.x, q.y, out _) - q.y);
+					}
+				}
+				if (island.Any(b => b.invM == 0f)) continue;
+				foreach (Body b in island) b.x.y += lift;
 			}
 			float h = dt / substeps;
 			for (int s = 1; s <= substeps; s++)
@@ -137,11 +148,19 @@ namespace UnityEngine
 				foreach (Body b in moving)
 				{
 					if (b.invM == 0f) continue;
-					bool touching = false;
-					foreach (Point p in b.points) touching |= contact(p, ground);
+					List<Vector2> touched = new List<Vector2>();
+					foreach (Point p in b.points) contact(p, ground, touched, h);
 					b.v = (b.x - b.prev) / h;
 					b.w = (b.a - b.aPrev) / h;
-					b.w /= 1f + (touching ? rolling + drag : drag) * h;
+					foreach (Vector2 r in touched)
+					{
+						float up = b.v.y + b.w * r.x;
+						if (up <= 0f) continue;
+						float j = -up / (b.invM + b.invI * r.x * r.x);
+						b.v.y += j * b.invM;
+						b.w += b.invI * r.x * j;
+					}
+					b.w /= 1f + (touched.Count > 0 ? rolling + drag : drag) * h;
 				}
 			}
 			List<GameObject> hits = new List<GameObject>();
@@ -309,17 +328,17 @@ namespace UnityEngine
 			}
 		}
 
-		static bool contact(Point p, List<Collider2D> ground)
+		static void contact(Point p, List<Collider2D> ground, List<Vector2> touched, float h)
 		{
 			Body b = p.body;
 			Vector2 q = world(p, b.x, b.a);
 			float depth = surface(ground, q.x, p.y0, out _) - q.y;
-			if (depth <= 0f) return depth > -slop;
-			push(b, q - b.x, null, q, new Vector2(0f, -1f), depth, 0f);
+			if (depth <= -slop) return;
+			if (depth > 0f) push(b, q - b.x, null, q, new Vector2(0f, -1f), depth, 0f);
 			q = world(p, b.x, b.a);
-			float slide = q.x - world(p, b.prev, b.aPrev).x;
-			push(b, q - b.x, null, q, new Vector2(1f, 0f), Mathf.Clamp(slide, -friction * depth, friction * depth), 0f);
-			return true;
+			float slide = q.x - world(p, b.prev, b.aPrev).x, grip = friction * (Math.Max(depth, 0f) + T("GEXTRA", 1f) * gravity.magnitude * h * h);
+			push(b, q - b.x, null, q, new Vector2(1f, 0f), Mathf.Clamp(slide, -grip, grip), 0f);
+			touched.Add(q - b.x);
 		}
 	}
 }

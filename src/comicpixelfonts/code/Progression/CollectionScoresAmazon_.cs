@@ -13,6 +13,7 @@ public class CollectionScoresAmazon : CollectionScores {
 
 		int num = friends.count ();
 
+		AGSLeaderboardsClient.RequestScoreForPlayerCompleted -= OnRequestScoreForPlayerCompleted;
 		AGSLeaderboardsClient.RequestScoreForPlayerCompleted += OnRequestScoreForPlayerCompleted;
 		for (int i=0; i<num; i++) {
 			AGSLeaderboardsClient.RequestScoreForPlayer(id, friends.getAt(i).id, LeaderboardScope.ALLTIME, 0);
@@ -28,7 +29,6 @@ public class CollectionScoresAmazon : CollectionScores {
 			return;
 		}
 
-		AGSLeaderboardsClient.RequestScoreForPlayerCompleted -= OnRequestScoreForPlayerCompleted;
 		
 		if (response.IsError()) {
 		} else {
