@@ -102,7 +102,7 @@ static class Prefabs
 		Build.add<IntroFlowSwipeChars>(chars).prefabHintText = hint("hint-swipe-chars", "SWIPE TO CHANGE CHARACTER", UI);
 		GameObject costumes = Build.make("intro-flow-swipe-costumes");
 		Build.add<IntroFlowSwipeCostumes>(costumes).prefabHintText = hint("hint-swipe-costumes", "SWIPE TO CHANGE COSTUME", UI);
-		List<GameObject> items = new List<GameObject> { packs, grey, golden, selector, chars, costumes };
+		List<GameObject> items = new List<GameObject> { packs, golden, grey, selector, chars, costumes };
 		for (int i = 0; i < items.Count; i++)
 		{
 			items[i].GetComponent<IntroItem>().id = i;

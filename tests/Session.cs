@@ -11,10 +11,13 @@ public class Session
 	public readonly List<string> log = new List<string>();
 	public readonly string prefs;
 	public readonly Game game;
+	readonly string _platform, _device;
 
 	public Session(string platform = "Android", string device = null, int seed = 1, string prefs = null)
 	{
 		this.prefs = prefs ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+		_platform = platform;
+		_device = device;
 		game = new Game(platform, device, seed, this.prefs, log.Add);
 	}
 
@@ -28,7 +31,7 @@ public class Session
 	public Session again(int seed = 1)
 	{
 		game.run("quit");
-		return started(seed: seed, prefs: prefs);
+		return started(_platform, _device, seed, prefs);
 	}
 
 	public void run(params string[] commands)

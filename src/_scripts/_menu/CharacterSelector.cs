@@ -42,6 +42,7 @@ public class CharacterSelector : MonoBehaviour {
 
     public void OnDestroy() {
         MainUI.script.effectBtnClose.onUseTap -= onCloseTap;
+        _accManager.saveItems();
     }
 
     private void onCloseTap() {

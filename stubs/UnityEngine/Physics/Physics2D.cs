@@ -42,7 +42,7 @@ namespace UnityEngine
 		{
 			public Body body;
 			public Vector2 local;
-			public float radius, y0;
+			public float radius, y0, load;
 		}
 
 		sealed class Link
@@ -112,17 +112,23 @@ namespace UnityEngine
 			List<Body> moving = all.Where(b => b.awake).ToList();
 			foreach (IGrouping<int, Body> island in moving.GroupBy(b => find(root, b.id)))
 			{
-				float lift = 0f;
+				float lift = 0f, weight = 0f;
+				int touching = 0;
 				foreach (Body b in island)
 				{
 					b.v += b.rb.impulse * b.invM;
+					if (b.invM > 0f) weight += b.rb.mass * b.rb.gravityScale;
 					foreach (Point p in b.points)
 					{
 						Vector2 q = world(p, b.x, b.a);
+						float depth = surface(ground, q.x, q.y, out _) - q.y;
 						p.y0 = q.y;
-						if (b.invM > 0f) lift = Math.Max(lift, surface(ground, q.x, q.y, out _) - q.y);
+						if (b.invM > 0f) lift = Math.Max(lift, depth);
+						if (depth > -slop) touching++;
 					}
 				}
+				foreach (Body b in island)
+					foreach (Point p in b.points) p.load = weight / Math.Max(1, touching);
 				if (island.Any(b => b.invM == 0f)) continue;
 				foreach (Body b in island) b.x.y += lift;
 			}
@@ -152,7 +158,7 @@ namespace UnityEngine
 					foreach (Point p in b.points) contact(p, ground, touched, h);
 					b.v = (b.x - b.prev) / h;
 					b.w = (b.a - b.aPrev) / h;
-					foreach (Vector2 r in touched)
+					if (T("VFIX", 1f) > 0f) foreach (Vector2 r in touched)
 					{
 						float up = b.v.y + b.w * r.x;
 						if (up <= 0f) continue;
@@ -290,11 +296,11 @@ namespace UnityEngine
 			return best;
 		}
 
-		static void push(Body a, Vector2 ra, Body b, Vector2 rb, Vector2 n, float c, float compliance)
+		static void push(Body a, Vector2 ra, Body b, Vector2 rb, Vector2 n, float c, float compliance, float limit = float.MaxValue)
 		{
 			float wa = a.invM + a.invI * cross(ra, n) * cross(ra, n), wb = b == null ? 0f : b.invM + b.invI * cross(rb, n) * cross(rb, n);
 			if (wa + wb + compliance <= 0f) return;
-			Vector2 p = n * (-c / (wa + wb + compliance));
+			Vector2 p = n * Mathf.Clamp(-c / (wa + wb + compliance), -limit, limit);
 			a.x += p * a.invM;
 			a.a += a.invI * cross(ra, p);
 			if (b == null) return;
@@ -336,8 +342,7 @@ namespace UnityEngine
 			if (depth <= -slop) return;
 			if (depth > 0f) push(b, q - b.x, null, q, new Vector2(0f, -1f), depth, 0f);
 			q = world(p, b.x, b.a);
-			float slide = q.x - world(p, b.prev, b.aPrev).x, grip = friction * (Math.Max(depth, 0f) + T("GEXTRA", 1f) * gravity.magnitude * h * h);
-			push(b, q - b.x, null, q, new Vector2(1f, 0f), Mathf.Clamp(slide, -grip, grip), 0f);
+			push(b, q - b.x, null, q, new Vector2(1f, 0f), q.x - world(p, b.prev, b.aPrev).x, 0f, friction * p.load * gravity.magnitude * h * h);
 			touched.Add(q - b.x);
 		}
 	}
