@@ -263,8 +263,12 @@ public class SyncTests
 	[Fact]
 	public void levelAndAchievementIdMaps()
 	{
-		Session.started();
+		Session session = new Session();
+		SA_Singleton<GooglePlayManager>.instance.addAchievement("CgkIzNvK4_4MEAIQBA");
+		session.run("wait 4");
 		ProgressionManagerAbstract progression = ProgressionManager.getInstance();
+		progression.reportAchievementProgress("level_1_saved_it", 100);
+		Assert.Equal(100d, progression.getAchievementProgress("level_1_saved_it"));
 		Assert.Equal(board1, progression.getLevelId("level_1"));
 		Assert.Equal("CgkIzNvK4_4MEAIQHA", progression.getLevelId("level_2"));
 		Assert.Equal("CgkIzNvK4_4MEAIQBA", progression.getAchievementId("level_1_saved_it"));

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static UnityEngine.Collider2D;
 
 namespace UnityEngine
 {
@@ -21,10 +22,8 @@ namespace UnityEngine
 	{
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 
-		const int uiLayer = 5; static int substeps = (int)T("SUBS", 10);
-		const float slop = 0.02f, reach = 0.1f, restSpeed = 0.05f, restTime = 0.5f;
-		static float friction = T("FRIC", 0.6f), rolling = T("ROLL", 2f), drag = T("ADRAG", 0f);
-		static float T(string n, float d) { string v = Environment.GetEnvironmentVariable(n); return v == null ? d : float.Parse(v); }
+		const int uiLayer = 5, substeps = 10;
+		const float slop = 0.02f, reach = 0.1f, friction = 0.4f, drag = 0.5f, rolling = 2f, restSpeed = 0.05f, restTime = 0.5f;
 
 		sealed class Body
 		{
@@ -34,7 +33,6 @@ namespace UnityEngine
 			public Quaternion rot0;
 			public int id, depth;
 			public bool awake;
-			public Collider2D hit;
 			public readonly List<Point> points = new List<Point>();
 		}
 
@@ -103,98 +101,20 @@ namespace UnityEngine
 				root[find(root, a.id)] = find(root, b.id);
 				links.Add(link(j, a, b));
 			}
-			foreach (IGrouping<int, Body> island in all.GroupBy(b => find(root, b.id)))
-			{
-				bool awake = island.Any(b => b.rb.isKinematic ? b.from != b.x0 || b.aFrom != b.a0 : !b.rb.sleeping);
-				foreach (Body b in island) b.awake = awake;
-			}
+			List<List<Body>> islands = all.GroupBy(b => find(root, b.id)).Select(g => g.ToList()).Where(island => wake(island, ground)).ToList();
 			links.RemoveAll(l => !l.a.awake);
-			List<Body> moving = all.Where(b => b.awake).ToList();
-			foreach (IGrouping<int, Body> island in moving.GroupBy(b => find(root, b.id)))
-			{
-				float lift = 0f, weight = 0f;
-				int touching = 0;
-				foreach (Body b in island)
-				{
-					b.v += b.rb.impulse * b.invM;
-					if (b.invM > 0f) weight += b.rb.mass * b.rb.gravityScale;
-					foreach (Point p in b.points)
-					{
-						Vector2 q = world(p, b.x, b.a);
-						float depth = surface(ground, q.x, q.y, out _) - q.y;
-						p.y0 = q.y;
-						if (b.invM > 0f) lift = Math.Max(lift, depth);
-						if (depth > -slop) touching++;
-					}
-				}
-				foreach (Body b in island)
-					foreach (Point p in b.points) p.load = weight / Math.Max(1, touching);
-				if (island.Any(b => b.invM == 0f)) continue;
-				foreach (Body b in island) b.x.y += lift;
-			}
+			List<Body> moving = islands.SelectMany(island => island).ToList();
+			foreach (List<Body> island in islands) prepare(island, ground);
 			float h = dt / substeps;
 			for (int s = 1; s <= substeps; s++)
 			{
-				foreach (Body b in moving)
-				{
-					b.prev = b.x;
-					b.aPrev = b.a;
-					if (b.invM == 0f)
-					{
-						b.x = b.from + (b.x0 - b.from) * ((float)s / substeps);
-						b.a = b.aFrom + (b.a0 - b.aFrom) * ((float)s / substeps);
-						continue;
-					}
-					b.v += (gravity * b.rb.gravityScale + b.rb.force * b.invM) * h;
-					b.w += b.rb.torque * b.invI * h;
-					b.x += b.v * h;
-					b.a += b.w * h;
-				}
+				foreach (Body b in moving) advance(b, h, (float)s / substeps);
 				foreach (Link l in links) solve(l, h);
-				foreach (Body b in moving)
-				{
-					if (b.invM == 0f) continue;
-					List<Vector2> touched = new List<Vector2>();
-					foreach (Point p in b.points) contact(p, ground, touched, h);
-					b.v = (b.x - b.prev) / h;
-					b.w = (b.a - b.aPrev) / h;
-					if (T("VFIX", 1f) > 0f) foreach (Vector2 r in touched)
-					{
-						float up = b.v.y + b.w * r.x;
-						if (up <= 0f) continue;
-						float j = -up / (b.invM + b.invI * r.x * r.x);
-						b.v.y += j * b.invM;
-						b.w += b.invI * r.x * j;
-					}
-					b.w /= 1f + (touched.Count > 0 ? rolling + drag : drag) * h;
-				}
+				foreach (Body b in moving) if (b.invM > 0f) land(b, ground, h);
+				foreach (Link l in links) damp(l, h);
 			}
 			List<GameObject> hits = new List<GameObject>();
-			foreach (IGrouping<int, Body> island in moving.GroupBy(b => find(root, b.id)))
-			{
-				bool still = false, slow = true;
-				foreach (Body b in island.Where(b => b.invM > 0f))
-				{
-					b.hit = null;
-					foreach (Point p in b.points)
-					{
-						Vector2 q = world(p, b.x, b.a);
-						float top = surface(ground, q.x, p.y0, out Collider2D on);
-						if (top - q.y > -slop && b.hit == null) b.hit = on;
-					}
-					if (b.hit != null && !b.rb.touching) { hits.Add(b.rb.gameObject); hits.Add(b.hit.gameObject); }
-					b.rb.touching = b.hit != null;
-					still |= b.hit != null;
-					slow &= b.v.magnitude < restSpeed && Math.Abs(b.w) < restSpeed;
-				}
-				float rest = still && slow ? island.Min(b => b.rb.rest) + dt : 0f;
-				foreach (Body b in island)
-				{
-					b.rb.rest = rest;
-					b.rb.sleeping = rest >= restTime;
-					if (b.invM > 0f) b.rb.settle(b.rb.sleeping ? new Vector2() : b.v, b.rb.sleeping ? 0f : b.w * Mathf.Rad2Deg);
-				}
-			}
+			foreach (List<Body> island in islands) settle(island, ground, dt, hits);
 			foreach (Body b in all.OrderBy(b => b.depth))
 			{
 				if (b.awake && b.invM > 0f)
@@ -210,6 +130,93 @@ namespace UnityEngine
 				b.rb.torque = 0f;
 			}
 			foreach (GameObject go in hits) go.sendMessage("OnCollisionEnter2D", new Collision2D());
+		}
+
+		static bool wake(List<Body> island, List<Collider2D> ground)
+		{
+			bool awake = island.Any(b => b.rb.isKinematic ? b.from != b.x0 || b.aFrom != b.a0 : !b.rb.sleeping)
+				|| !island.Any(b => b.invM > 0f && b.points.Any(p => depth(p, b.x, b.a, ground, world(p, b.x, b.a).y) > -slop));
+			foreach (Body b in island) b.awake = awake;
+			return awake;
+		}
+
+		static void prepare(List<Body> island, List<Collider2D> ground)
+		{
+			float lift = 0f, weight = 0f;
+			int touching = 0;
+			foreach (Body b in island)
+			{
+				b.v += b.rb.impulse * b.invM;
+				weight += b.invM * b.rb.gravityScale;
+				foreach (Point p in b.points)
+				{
+					p.y0 = world(p, b.x, b.a).y;
+					float d = depth(p, b.x, b.a, ground, p.y0);
+					if (b.invM > 0f) lift = Math.Max(lift, d);
+					if (d > -slop) touching++;
+				}
+			}
+			foreach (Body b in island)
+				foreach (Point p in b.points) p.load = weight / Math.Max(1, touching);
+			if (island.Any(b => b.invM == 0f)) return;
+			foreach (Body b in island) b.x.y += lift;
+		}
+
+		static void advance(Body b, float h, float part)
+		{
+			b.prev = b.x;
+			b.aPrev = b.a;
+			if (b.invM == 0f)
+			{
+				b.x = b.from + (b.x0 - b.from) * part;
+				b.a = b.aFrom + (b.a0 - b.aFrom) * part;
+				return;
+			}
+			b.v += (gravity * b.rb.gravityScale + b.rb.force * b.invM) * h;
+			b.w += b.rb.torque * b.invI * h;
+			b.x += b.v * h;
+			b.a += b.w * h;
+		}
+
+		static void land(Body b, List<Collider2D> ground, float h)
+		{
+			List<Vector2> touched = new List<Vector2>();
+			foreach (Point p in b.points) contact(p, ground, touched, h);
+			b.v = (b.x - b.prev) / h;
+			b.w = (b.a - b.aPrev) / h;
+			foreach (Vector2 r in touched)
+			{
+				float up = b.v.y + b.w * r.x;
+				if (up <= 0f) continue;
+				float j = -up / (b.invM + b.invI * r.x * r.x);
+				b.v.y += j * b.invM;
+				b.w += b.invI * r.x * j;
+			}
+			b.w /= 1f + (touched.Count > 0 ? rolling + drag : drag) * h;
+			b.v /= 1f + drag * h;
+		}
+
+		static void settle(List<Body> island, List<Collider2D> ground, float dt, List<GameObject> hits)
+		{
+			bool still = false, slow = true;
+			foreach (Body b in island.Where(b => b.invM > 0f))
+			{
+				if (b.rb.rest == 0f) { b.rb.restPos = b.x0; b.rb.restAng = b.a0; }
+				Collider2D on = null;
+				foreach (Point p in b.points)
+					if (on == null && depth(p, b.x, b.a, ground, p.y0, out Collider2D under) > -slop) on = under;
+				if (on != null && !b.rb.touching) { hits.Add(b.rb.gameObject); hits.Add(on.gameObject); }
+				b.rb.touching = on != null;
+				still |= on != null;
+				slow &= (b.x - b.rb.restPos).magnitude < restSpeed * restTime && Math.Abs(wrap(b.a - b.rb.restAng)) < restSpeed * restTime;
+			}
+			float rest = still && slow ? island.Min(b => b.rb.rest) + dt : 0f;
+			foreach (Body b in island)
+			{
+				b.rb.rest = rest;
+				b.rb.sleeping = rest >= restTime;
+				if (b.invM > 0f) b.rb.settle(b.rb.sleeping ? new Vector2() : b.v, b.rb.sleeping ? 0f : b.w * Mathf.Rad2Deg);
+			}
 		}
 
 		static Body body(Rigidbody2D rb, int id)
@@ -244,9 +251,9 @@ namespace UnityEngine
 		static void mass(Body b)
 		{
 			if (b.rb.isKinematic) return;
-			b.invM = 1f / b.rb.mass;
+			b.invM = 1f;
 			float spread = b.points.Count == 0 ? 0.1f : Math.Max(0.01f, b.points.Average(p => p.local.sqrMagnitude / 3f + p.radius * p.radius / 2f));
-			b.invI = 1f / (b.rb.mass * spread);
+			b.invI = 1f / spread;
 		}
 
 		static Link link(Joint2D j, Body a, Body b)
@@ -278,22 +285,23 @@ namespace UnityEngine
 
 		static float wrap(float radians) { return radians - (float)Math.Round(radians / (2 * Math.PI)) * 2f * (float)Math.PI; }
 
-		static float cross(Vector2 a, Vector2 b) { return a.x * b.y - a.y * b.x; }
-
 		static Vector2 world(Vector2 local, Body b) { return b.x + rotate(local, b.a); }
 
 		static Vector2 world(Point p, Vector2 x, float a) { return x + rotate(p.local, a) - new Vector2(0f, p.radius); }
 
-		static float surface(List<Collider2D> ground, float x, float y, out Collider2D on)
+		static float depth(Point p, Vector2 x, float a, List<Collider2D> ground, float above) { return depth(p, x, a, ground, above, out _); }
+
+		static float depth(Point p, Vector2 x, float a, List<Collider2D> ground, float above, out Collider2D on)
 		{
+			Vector2 q = world(p, x, a);
 			float best = float.NegativeInfinity;
 			on = null;
 			foreach (Collider2D g in ground)
 			{
-				float top = g.top(x);
-				if (top <= y + reach && top > best) { best = top; on = g; }
+				float top = g.top(q.x);
+				if (top <= above + reach && top > best) { best = top; on = g; }
 			}
-			return best;
+			return best - q.y;
 		}
 
 		static void push(Body a, Vector2 ra, Body b, Vector2 rb, Vector2 n, float c, float compliance, float limit = float.MaxValue)
@@ -334,15 +342,32 @@ namespace UnityEngine
 			}
 		}
 
+		static void damp(Link l, float h)
+		{
+			if (!(l.joint is SpringJoint2D spring)) return;
+			Body a = l.a, b = l.b;
+			Vector2 ra = rotate(l.la, a.a), rb = rotate(l.lb, b.a), d = a.x + ra - b.x - rb;
+			if (d.magnitude < 1e-6f) return;
+			Vector2 n = d.normalized;
+			float wa = a.invM + a.invI * cross(ra, n) * cross(ra, n), wb = b.invM + b.invI * cross(rb, n) * cross(rb, n);
+			if (wa + wb <= 0f) return;
+			float closing = Vector2.Dot(a.v + new Vector2(-a.w * ra.y, a.w * ra.x) - b.v - new Vector2(-b.w * rb.y, b.w * rb.x), n);
+			Vector2 p = n * (-closing * Math.Min(1f, 4f * (float)Math.PI * spring.frequency * spring.dampingRatio * h) / (wa + wb));
+			a.v += p * a.invM;
+			a.w += a.invI * cross(ra, p);
+			b.v -= p * b.invM;
+			b.w -= b.invI * cross(rb, p);
+		}
+
 		static void contact(Point p, List<Collider2D> ground, List<Vector2> touched, float h)
 		{
 			Body b = p.body;
+			float d = depth(p, b.x, b.a, ground, p.y0);
+			if (d <= -slop) return;
 			Vector2 q = world(p, b.x, b.a);
-			float depth = surface(ground, q.x, p.y0, out _) - q.y;
-			if (depth <= -slop) return;
-			if (depth > 0f) push(b, q - b.x, null, q, new Vector2(0f, -1f), depth, 0f);
+			if (d > 0f) push(b, q - b.x, null, default, new Vector2(0f, -1f), d, 0f);
 			q = world(p, b.x, b.a);
-			push(b, q - b.x, null, q, new Vector2(1f, 0f), q.x - world(p, b.prev, b.aPrev).x, 0f, friction * p.load * gravity.magnitude * h * h);
+			push(b, q - b.x, null, default, new Vector2(1f, 0f), q.x - world(p, b.prev, b.aPrev).x + p.radius * (b.a - b.aPrev), 0f, friction * p.load * gravity.magnitude * h * h);
 			touched.Add(q - b.x);
 		}
 	}

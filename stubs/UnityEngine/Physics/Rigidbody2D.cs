@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Rigidbody2D (state and the forces added since the last step; Physics2D.simulate moves it).
+// Stand-in for the Unity engine: Rigidbody2D (mass 1; keeps its state and the forces added until Physics2D.simulate moves it).
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
@@ -8,12 +8,12 @@ namespace UnityEngine
 		Vector2 _velocity;
 		float _angularVelocity;
 
-		public float gravityScale = 1f, mass = 1f;
+		public float gravityScale = 1f;
 		public bool isKinematic;
-		internal Vector2 force, impulse, lastPos;
-		internal float torque, rest, lastAng;
+		internal Vector2 force, impulse, lastPos, restPos;
+		internal float torque, rest, lastAng, restAng;
 		internal int lastFrame = -1;
-		internal bool sleeping, touching;
+		internal bool sleeping = true, touching;
 
 		public Vector2 velocity { get { return _velocity; } set { _velocity = value; sleeping = false; } }
 

@@ -129,6 +129,7 @@ public class ProgressionManagerAndroid : ProgressionManagerAbstract {
 	}
 
 	public override double getAchievementProgress(string id) {
+		id = getAchievementId (id);
 	
 		GPAchievement achievement = _achievementsByName [id] as GPAchievement;
 
