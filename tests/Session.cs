@@ -15,7 +15,12 @@ public class Session
 
 	public Session(string platform = "Android", string device = null, int seed = 1, string prefs = null)
 	{
-		this.prefs = prefs ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+		if (prefs == null)
+		{
+			prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+			AppDomain.CurrentDomain.ProcessExit += (sender, args) => File.Delete(this.prefs);
+		}
+		this.prefs = prefs;
 		_platform = platform;
 		_device = device;
 		game = new Game(platform, device, seed, this.prefs, log.Add);

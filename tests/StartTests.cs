@@ -4,7 +4,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void firstStartOpensLevelOneWithFivePacks()
+	public void firstStartOpensLevelOneWithFivePacksThenTheLastLevel()
 	{
 		Session session = Session.started();
 		string screen = session.show();
@@ -13,6 +13,13 @@ public class StartTests
 		Assert.Contains("notification/text: 5", screen);
 		Assert.Contains("icon-gift", screen);
 		Assert.Equal(1, GiftManager.getInstance().GetAvailableGiftsGolden());
+		Assert.Equal(5, GiftManager.getInstance().getNumberOfAvailableGifts());
+		Assert.Equal(1, PlayerPrefs.GetInt("has_played_before"));
+		session.noErrors();
+		PlayerPrefs.SetString("settings-last-level", "level_2");
+		session = session.again();
+		Assert.Equal("level_2", Application.loadedLevelName);
+		Assert.Contains("notification/text: 5", session.show());
 		Assert.Equal(5, GiftManager.getInstance().getNumberOfAvailableGifts());
 		session.noErrors();
 	}

@@ -271,7 +271,7 @@ public abstract class Character : MonoBehaviour
 
 	public bool getIsLyingStill()
 	{
-		return hasDied && (_bodyRigidbody.IsSleeping() || _stillTime >= _restTime);
+		return hasDied && (_runEnded || _bodyRigidbody.IsSleeping() || _stillTime >= _restTime);
 	}
 
 	public bool getHasDied()

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Component and Behaviour.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -15,8 +13,6 @@ namespace UnityEngine
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
 		internal virtual void cloned() { }
 	}

@@ -10,7 +10,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; internal set; }
 
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
@@ -38,7 +37,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Space = 32
 	}

@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
 		public static T Instantiate<T>(T original) where T : Object { return Engine.instantiate(original); }
 
 		public static void Destroy(Object obj) { Engine.destroyLater(obj); }

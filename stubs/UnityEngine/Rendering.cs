@@ -27,7 +27,7 @@ namespace UnityEngine
 				if (text != null) size = text.size;
 				else if (filter != null && filter.mesh != null) size = filter.mesh.size;
 				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
+				return new Bounds(new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
 			}
 		}
 
@@ -41,7 +41,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public class Material : Object

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles
 		{
 			get { return _localRotation.eulerAngles; }
-			set { _localRotation = Quaternion.Euler(value); }
 		}
 
 		public Transform parent
@@ -44,8 +43,6 @@ namespace UnityEngine
 
 		static float div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
-
 		public Vector3 position
 		{
 			get { return parentTransform == null ? _localPosition : parentTransform.TransformPoint(_localPosition); }
@@ -61,7 +58,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale { get { return parentTransform == null ? _localScale : Vector3.Scale(parentTransform.lossyScale, _localScale); } }
@@ -78,8 +74,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(_localRotation) * (local - _localPosition);
 			return new Vector3(div(v.x, _localScale.x), div(v.y, _localScale.y), div(v.z, _localScale.z));
 		}
-
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public int childCount { get { return children.Count; } }
 

@@ -6,13 +6,11 @@ using UnityEngine;
 public class AndroidNotificationBuilder
 {
 	public readonly string Title;
-	public readonly string Message;
 	public readonly int Time;
 
 	public AndroidNotificationBuilder(int id, string title, string message, int time)
 	{
 		Title = title;
-		Message = message;
 		Time = time;
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): always supported, ready once initialised, Show reports showResult at once.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): always supported, ready once initialised, Show reports showResult on the next frame, when the video closes.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -41,7 +41,20 @@ namespace UnityEngine.Advertisements
 		{
 			ShowResult result = _initialized ? showResult : ShowResult.Failed;
 			Debug.Log("Unity Ads: video " + result);
-			options?.resultCallback?.Invoke(result);
+			GameObject video = new GameObject("unity-ads-video");
+			Object.DontDestroyOnLoad(video);
+			video.AddComponent<AdVideo>().closed = () => options?.resultCallback?.Invoke(result);
+		}
+	}
+
+	internal sealed class AdVideo : MonoBehaviour
+	{
+		internal Action closed;
+
+		private void Update()
+		{
+			Destroy(gameObject);
+			closed();
 		}
 	}
 }

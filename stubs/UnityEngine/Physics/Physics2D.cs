@@ -9,9 +9,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Vector2 point;
-		public Collider2D collider;
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public class Collision2D
@@ -61,7 +58,7 @@ namespace UnityEngine
 				{
 					if (!(c is Collider2D col) || !col.enabled || col.destroyed) continue;
 					float t = col.raycast(origin, dir);
-					if (t >= 0f && t <= distance) { distance = t; hit.collider = col; hit.point = origin + dir * t; }
+					if (t >= 0f && t <= distance) { distance = t; hit.point = origin + dir * t; }
 				}
 			}
 			return hit;

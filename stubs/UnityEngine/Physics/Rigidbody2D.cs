@@ -15,7 +15,7 @@ namespace UnityEngine
 		internal int lastFrame = -1;
 		internal bool sleeping = true, touching;
 
-		public Vector2 velocity { get { return _velocity; } set { _velocity = value; sleeping = false; } }
+		public Vector2 velocity { get { return _velocity; } }
 
 		public float angularVelocity { get { return _angularVelocity; } set { _angularVelocity = value; sleeping = false; } }
 
