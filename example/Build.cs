@@ -24,11 +24,6 @@ static class Build
 		return go;
 	}
 
-	public static T add<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
-	}
-
 	public static GameObject sprite(string name, Transform parent, float w, float h, int layer = 0)
 	{
 		GameObject go = make(name, parent, layer);
@@ -52,14 +47,6 @@ static class Build
 		GameObject go = sprite(name, parent, w, h, layer);
 		go.AddComponent<BoxCollider2D>();
 		return go;
-	}
-
-	public static AudioSource sound(GameObject go, float length)
-	{
-		AudioSource s = go.AddComponent<AudioSource>();
-		s.clip = AudioClip.Create(go.name, Mathf.RoundToInt(length * 44100f), 1, 44100, false);
-		s.playOnAwake = false;
-		return s;
 	}
 
 	public static void set(object target, string field, object value)

@@ -11,44 +11,44 @@ static class Entry
 	{
 		Scenes.mainCamera();
 		GameObject ui = Build.make("camera-ui", null, UI);
-		Camera cameraUI = Build.add<Camera>(ui);
+		Camera cameraUI = ui.AddComponent<Camera>();
 		cameraUI.orthographicSize = Scenes.cameraSize;
 		cameraUI.depth = 1f;
 		cameraUI.cullingMask = 1 << UI;
-		Build.add<CameraUI>(ui);
+		ui.AddComponent<CameraUI>();
 		GameObject bg = Build.make("camera-bg");
-		Camera cameraBg = Build.add<Camera>(bg);
+		Camera cameraBg = bg.AddComponent<Camera>();
 		cameraBg.cullingMask = 0;
 		cameraBg.depth = -1f;
-		Build.add<CameraBg>(bg);
+		bg.AddComponent<CameraBg>();
 
-		Statics statics = Build.add<Statics>(Build.make("statics"));
+		Statics statics = Build.make("statics").AddComponent<Statics>();
 		statics.shaderDefault = Shader.Find("Sprites/Default");
 		statics.shaderCostumesLocked = Shader.Find("Custom/CostumeLocked");
-		Settings settings = Build.add<Settings>(Build.make("settings"));
+		Settings settings = Build.make("settings").AddComponent<Settings>();
 		settings.currentPlatform = platform;
 		settings.OnValidate();
-		Build.add<Analytics>(Build.make("analytics"));
-		Build.add<SettingsPerformance>(Build.make("settings-performance"));
+		Build.make("analytics").AddComponent<Analytics>();
+		Build.make("settings-performance").AddComponent<SettingsPerformance>();
 		sound();
 
 		GameObject transition = Build.make("manager-transition", null, UI);
 		Build.sprite("square", transition.transform, 6f, 1f, UI).transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
-		Build.add<ManagerTransition>(transition);
-		Build.add<EveryplaySetup>(Build.make("everyplay"));
+		transition.AddComponent<ManagerTransition>();
+		Build.make("everyplay").AddComponent<EveryplaySetup>();
 
-		AccessoryManager accessories = Build.add<AccessoryManager>(Build.make("accessory-manager"));
+		AccessoryManager accessories = Build.make("accessory-manager").AddComponent<AccessoryManager>();
 		accessories.prefabDaddyAccesories = Costumes.daddy();
 		accessories.prefabHorseAccesories = Costumes.horse();
-		Build.add<IntroFlowManager>(Build.make("intro-flow-manager")).flowItems = Prefabs.introFlow();
-		Build.set(Build.add<OverlayManager>(Build.make("overlay-manager")), "_overlays", Overlays.all());
-		Build.add<RateMessageOpener>(Build.make("rate-message-opener")).prefabRateMessageBox = Overlays.rateMessageBox();
-		Build.add<PackIntervalRewarder>(Build.make("pack-interval-rewarder"));
-		Build.add<PackNotificationSender>(Build.make("pack-notification-sender"));
+		Build.make("intro-flow-manager").AddComponent<IntroFlowManager>().flowItems = Prefabs.introFlow();
+		Build.set(Build.make("overlay-manager").AddComponent<OverlayManager>(), "_overlays", Overlays.all());
+		Build.make("rate-message-opener").AddComponent<RateMessageOpener>().prefabRateMessageBox = Overlays.rateMessageBox();
+		Build.make("pack-interval-rewarder").AddComponent<PackIntervalRewarder>();
+		Build.make("pack-notification-sender").AddComponent<PackNotificationSender>();
 		ads();
 
 		List<GameObject> confetti = Prefabs.confetti();
-		FrontConfetti front = Build.add<FrontConfetti>(Build.make("front-confetti", null, UI));
+		FrontConfetti front = Build.make("front-confetti", null, UI).AddComponent<FrontConfetti>();
 		front.prefabConfetti1Red = confetti[0];
 		front.prefabConfetti2Red = confetti[1];
 		front.prefabConfetti1White = confetti[2];
@@ -56,22 +56,22 @@ static class Entry
 		front.prefabConfetti1Blue = confetti[4];
 		front.prefabConfetti2Blue = confetti[5];
 
-		GiftDropManager drops = Build.add<GiftDropManager>(Build.make("gift-drop-manager"));
+		GiftDropManager drops = Build.make("gift-drop-manager").AddComponent<GiftDropManager>();
 		drops.prefabGiftRegular = Prefabs.gift("gift-drop-regular", GiftDrop.GiftType.STANDARD);
 		drops.prefabGiftGolden = Prefabs.gift("gift-drop-golden", GiftDrop.GiftType.GOLDEN);
-		GroundGraphics graphics = Build.add<GroundGraphics>(Build.at("ground-graphics", null, 0f, Scenes.groundTop + 0.5f));
+		GroundGraphics graphics = Build.at("ground-graphics", null, 0f, Scenes.groundTop + 0.5f).AddComponent<GroundGraphics>();
 		graphics.prefabObject1 = Prefabs.pooled<PoolItem>("ground-object-1", 0.5f);
 		graphics.prefabObject2 = Prefabs.pooled<PoolItem>("ground-object-2", 0.7f);
 		graphics.prefabObject3 = Prefabs.pooled<PoolItem>("ground-object-3", 0.9f);
-		Build.add<DirtManager>(Build.make("dirt-manager")).prefabDirt = Prefabs.falling<Dirt>("dirt", 0.1f, Prefabs.DIRT);
-		Build.add<DustManager>(Build.make("dust-manager")).prefabDust = Prefabs.pooled<Dust>("dust", 1f);
-		GlamourManager glamour = Build.add<GlamourManager>(Build.make("glamour-manager"));
+		Build.make("dirt-manager").AddComponent<DirtManager>().prefabDirt = Prefabs.falling<Dirt>("dirt", 0.1f, Prefabs.DIRT);
+		Build.make("dust-manager").AddComponent<DustManager>().prefabDust = Prefabs.pooled<Dust>("dust", 1f);
+		GlamourManager glamour = Build.make("glamour-manager").AddComponent<GlamourManager>();
 		glamour.prefabGlamour = Prefabs.pooled<Glamour>("glamour", 1f);
 		glamour.prefabGlamour1 = Prefabs.pooled<Glamour>("glamour-1", 1f);
 		glamour.prefabGlamourGoldText = Prefabs.pooled<Glamour>("glamour-gold-text", 1f, UI);
 
 		score();
-		Highscore highscore = Build.add<Highscore>(Build.make("highscore"));
+		Highscore highscore = Build.make("highscore").AddComponent<Highscore>();
 		Build.text("text-record", highscore.transform, string.Empty).transform.localPosition = new Vector3(0f, 2f, 0f);
 		highscore.prefabConfetti1Red = confetti[0];
 		highscore.prefabConfetti2Red = confetti[1];
@@ -82,7 +82,7 @@ static class Entry
 
 		GameObject end = Build.make("game-end", null, UI);
 		Build.sprite("square-red", end.transform, 6f, 1f, UI).transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
-		GameEnd gameEnd = Build.add<GameEnd>(end);
+		GameEnd gameEnd = end.AddComponent<GameEnd>();
 		gameEnd.colorLose = new Color(0.85f, 0.25f, 0.25f, 1f);
 		gameEnd.colorWin = new Color(0.95f, 0.8f, 0.3f, 1f);
 
@@ -90,20 +90,20 @@ static class Entry
 		attempts.layer = UI;
 		Build.text("text-title", attempts.transform, "DADDY LONG LEGS", UI);
 		Build.text("text-attempt", attempts.transform, string.Empty, UI).transform.localPosition = new Vector3(0f, -1f, 0f);
-		Build.add<Attemps>(attempts);
+		attempts.AddComponent<Attemps>();
 
 		GameObject hint = Build.sprite("start-hint", null, 1f, 1f);
 		Build.text("text", hint.transform, "TAP TO WALK");
-		Build.add<StartHint>(hint);
+		hint.AddComponent<StartHint>();
 
 		mainUI();
 
-		Build.add<Logo>(Build.sprite("logo", null, 6f, 3f, UI));
+		Build.sprite("logo", null, 6f, 3f, UI).AddComponent<Logo>();
 	}
 
 	static void sound()
 	{
-		SoundEffects sound = Build.add<SoundEffects>(Build.make("sound"));
+		SoundEffects sound = Build.make("sound").AddComponent<SoundEffects>();
 		sound.step1 = Prefabs.sound("step1", 0.3f);
 		sound.step2 = Prefabs.sound("step2", 0.3f);
 		sound.step3 = Prefabs.sound("step3", 0.3f);
@@ -122,18 +122,18 @@ static class Entry
 	static void ads()
 	{
 		GameObject unityAds = Build.make("unity-ads");
-		Build.add<UnityAdsManager>(unityAds).id = VideoAdsManager.UNITY_ADS;
+		unityAds.AddComponent<UnityAdsManager>().id = VideoAdsManager.UNITY_ADS;
 		Player.prefab(unityAds);
-		Build.add<VideoAdsManager>(Build.make("video-ads-manager")).systems = new AbstractVideoAd[] { unityAds.GetComponent<AbstractVideoAd>() };
+		Build.make("video-ads-manager").AddComponent<VideoAdsManager>().systems = new AbstractVideoAd[] { unityAds.GetComponent<AbstractVideoAd>() };
 
 		GameObject banners = Build.make("banner-ads");
-		Build.add<ContinuousAdSystem>(banners);
+		banners.AddComponent<ContinuousAdSystem>();
 		Player.prefab(banners);
 		GameObject interstitials = Build.make("interstitial-ads");
-		Build.add<InterstitialSpawner>(interstitials);
-		Build.add<InterstitialBanners>(interstitials);
+		interstitials.AddComponent<InterstitialSpawner>();
+		interstitials.AddComponent<InterstitialBanners>();
 		Player.prefab(interstitials);
-		Build.set(Build.add<ContinuousAds>(Build.make("continuous-ads")), "systems", new List<GameObject> { banners, interstitials });
+		Build.set(Build.make("continuous-ads").AddComponent<ContinuousAds>(), "systems", new List<GameObject> { banners, interstitials });
 	}
 
 	static void score()
@@ -143,7 +143,7 @@ static class Entry
 		Build.text("text-score", container, "0.00 M", UI);
 		Build.text("text-record", container, string.Empty, UI);
 		Build.sprite("icon-star", container, 0.4f, 0.4f, UI);
-		Score score = Build.add<Score>(go);
+		Score score = go.AddComponent<Score>();
 		score.prefabLineRecord = Prefabs.line<LineRecord>("line-record");
 		score.prefabLineDailyRecord = Prefabs.line<LineDailyRecord>("line-daily-record");
 		score.prefabLineFriend = Prefabs.line<LineFriend>("line-friend");
@@ -154,23 +154,23 @@ static class Entry
 	static void mainUI()
 	{
 		GameObject restart = button("icon-restart");
-		Build.add<RotateButton>(restart);
+		restart.AddComponent<RotateButton>();
 		GameObject walkIn = button("icon-walk-in");
 		GameObject scoreMenu = button("icon-score");
 		Transform scoreContainer = Build.at("container", scoreMenu.transform, -0.5f, 1.5f).transform;
 		button("icon-highscore", scoreContainer).transform.localPosition = new Vector3(0f, 0f, 0f);
 		button("icon-achievements", scoreContainer).transform.localPosition = new Vector3(0f, 1.3f, 0f);
-		Build.add<CollapseMenu>(scoreMenu);
+		scoreMenu.AddComponent<CollapseMenu>();
 		GameObject plus = button("icon-plus");
 		GameObject close = button("icon-close");
 		GameObject replay = button("icon-replay");
 
 		GameObject gift = Build.make("icon-gift", null, UI);
-		Build.add<BoxCollider2D>(gift).size = new Vector2(1.2f, 1.2f);
+		gift.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 1.2f);
 		Build.sprite("icon", gift.transform, 1.2f, 1.2f, UI);
 		Transform notification = Build.at("notification", gift.transform, 0.5f, 0.5f).transform;
 		Build.text("text", notification, "0", UI);
-		IconGift iconGift = Build.add<IconGift>(gift);
+		IconGift iconGift = gift.AddComponent<IconGift>();
 		iconGift.colorRegular = new Color(0.4f, 0.7f, 1f, 1f);
 		iconGift.colorGolden = new Color(1f, 0.85f, 0.3f, 1f);
 		GameObject merchandise = button("icon-merchandise");
@@ -184,13 +184,13 @@ static class Entry
 		}
 		gift.transform.parent = left;
 		merchandise.transform.parent = left;
-		Build.add<MainUI>(root);
+		root.AddComponent<MainUI>();
 	}
 
 	static GameObject button(string name, Transform parent = null)
 	{
 		GameObject go = Build.button(name, parent, 1.2f, 1.2f, UI);
-		Build.add<UIButtonEffect>(go);
+		go.AddComponent<UIButtonEffect>();
 		return go;
 	}
 }

@@ -6,7 +6,7 @@ static class Levels
 	{
 		Transform root = Build.make("daddy").transform;
 		Rigidbody2D body = part("char-body", root, 0f, 0.5f);
-		Build.add<CircleCollider2D>(body.gameObject).radius = 0.6f;
+		body.gameObject.AddComponent<CircleCollider2D>().radius = 0.6f;
 		head(root, body.transform, 0.1f, 0.9f);
 		Rigidbody2D leftUpper = hinge(part("char-leg-left-1", root, -0.35f, -0.7f), 0.8f, body, new Vector2(-0.35f, -0.4f));
 		Rigidbody2D rightUpper = hinge(part("char-leg-right-1", root, 0.35f, -0.7f), 0.8f, body, new Vector2(0.35f, -0.4f));
@@ -15,8 +15,8 @@ static class Levels
 		graphic("leg-left-1-graphic", root, -0.35f, -0.7f);
 		graphic("leg-right-1-graphic", root, 0.35f, -0.7f);
 		shadows(root, "char-shadow-body", "char-shadow-leg-left", "char-shadow-leg-right");
-		Build.add<CostumeApplier>(Build.make("costume-applier", root));
-		Build.add<Daddy>(root.gameObject);
+		Build.make("costume-applier", root).AddComponent<CostumeApplier>();
+		root.gameObject.AddComponent<Daddy>();
 		level();
 	}
 
@@ -24,14 +24,14 @@ static class Levels
 	{
 		Transform root = Build.make("horse").transform;
 		Rigidbody2D body = part("char-body", root, 0f, 0.5f);
-		Build.add<BoxCollider2D>(body.gameObject).size = new Vector2(3f, 0.8f);
+		body.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(3f, 0.8f);
 		Build.at("left", body.transform, -1.5f, 0f);
 		Build.at("right", body.transform, 1.5f, 0f);
 		head(root, body.transform, 1.9f, 0.8f);
 		Rigidbody2D frontUpper = hinge(part("leg-1-1", root, 1.2f, -0.7f), 0.8f, body, new Vector2(1.2f, -0.4f));
 		Rigidbody2D backUpper = hinge(part("leg-2-1", root, -1.2f, -0.7f), 0.8f, body, new Vector2(-1.2f, -0.4f));
 		Rigidbody2D front = foot(hinge(part("leg-1-2", root, 1.2f, -2.5f), 1f, frontUpper, new Vector2(0f, -0.8f)), 45f);
-		DistanceJoint2D keep = Build.add<DistanceJoint2D>(front.gameObject);
+		DistanceJoint2D keep = front.gameObject.AddComponent<DistanceJoint2D>();
 		keep.connectedBody = body;
 		keep.anchor = new Vector2(0f, -1f);
 		keep.connectedAnchor = new Vector2(1.2f, -0.4f);
@@ -39,40 +39,40 @@ static class Levels
 		graphic("leg-1-1-graphic", root, 1.2f, -0.7f);
 		graphic("leg-2-1-graphic", root, -1.2f, -0.7f);
 		shadows(root, "char-shadow-body", "shadow-leg-1", "shadow-leg-2");
-		Build.add<CostumeApplier>(Build.make("costume-applier", root));
-		Build.add<Horse>(root.gameObject);
+		Build.make("costume-applier", root).AddComponent<CostumeApplier>();
+		root.gameObject.AddComponent<Horse>();
 		level();
 	}
 
 	static void level()
 	{
-		Build.add<CameraFollow>(Scenes.mainCamera());
+		Scenes.mainCamera().AddComponent<CameraFollow>();
 		GameObject ground = Build.make("ground");
 		for (int i = 1; i <= 3; i++)
 		{
 			GameObject floor = Build.sprite("ground-" + i, ground.transform, 19.5f, 2f, Prefabs.GROUND);
 			floor.transform.localPosition = new Vector3(0f, Scenes.groundTop - 1f, 0f);
-			Build.add<BoxCollider2D>(floor);
+			floor.AddComponent<BoxCollider2D>();
 		}
-		Build.add<Ground>(ground);
+		ground.AddComponent<Ground>();
 
 		GameObject message = Build.sprite("fall-message", null, 5f, 2f, Prefabs.UI);
 		message.transform.localPosition = new Vector3(0f, 1f, 0f);
-		Build.add<BoxCollider2D>(message);
+		message.AddComponent<BoxCollider2D>();
 		Build.text("text", message.transform, "WATCH A VIDEO FOR 5 PACKS", Prefabs.UI);
-		Build.add<FallMessageAd>(message);
+		message.AddComponent<FallMessageAd>();
 	}
 
 	static Rigidbody2D part(string name, Transform root, float x, float y)
 	{
 		GameObject go = Build.sprite(name, root, 1f, 1f);
 		go.transform.localPosition = new Vector3(x, y, 0f);
-		return Build.add<Rigidbody2D>(go);
+		return go.AddComponent<Rigidbody2D>();
 	}
 
 	static Rigidbody2D hinge(Rigidbody2D part, float top, Rigidbody2D to, Vector2 at)
 	{
-		HingeJoint2D joint = Build.add<HingeJoint2D>(part.gameObject);
+		HingeJoint2D joint = part.gameObject.AddComponent<HingeJoint2D>();
 		joint.connectedBody = to;
 		joint.anchor = new Vector2(0f, top);
 		joint.connectedAnchor = at;
@@ -85,7 +85,7 @@ static class Levels
 		joint.useLimits = true;
 		joint.limits = new JointAngleLimits2D { min = -limit, max = limit };
 		Build.at("end", leg.transform, 0f, -1f);
-		CircleCollider2D sole = Build.add<CircleCollider2D>(leg.gameObject);
+		CircleCollider2D sole = leg.gameObject.AddComponent<CircleCollider2D>();
 		sole.radius = 0.1f;
 		sole.offset = new Vector2(0f, -0.9f);
 		point("acc-leg-pos", leg.transform, 0f, -0.5f, 25);
@@ -106,23 +106,23 @@ static class Levels
 		Mesh mesh = new Mesh();
 		mesh.vertices = new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f), new Vector3(0.5f, 0.5f, 0f) };
 		mesh.uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) };
-		Build.add<MeshFilter>(face).mesh = mesh;
-		Build.add<MeshRenderer>(face);
+		face.AddComponent<MeshFilter>().mesh = mesh;
+		face.AddComponent<MeshRenderer>();
 		Build.at("front-of-mouth", head, 0.6f, -0.1f);
 		Build.sprite("eye-left", head, 1f, 1f).transform.localPosition = new Vector3(-0.15f, 0.2f, 0f);
 		Build.sprite("eye-right", head, 1f, 1f).transform.localPosition = new Vector3(0.2f, 0.2f, 0f);
 		point("acc-head-pos", head, 0f, 0.5f, 30);
 
-		Rigidbody2D anchor = Build.add<Rigidbody2D>(Build.make("head-anchor", root));
+		Rigidbody2D anchor = Build.make("head-anchor", root).AddComponent<Rigidbody2D>();
 		anchor.transform.position = head.position;
 		anchor.isKinematic = true;
 		GameObject hook = Build.make("head-hook", root);
 		hook.transform.position = head.position;
-		Build.add<Rigidbody2D>(hook);
-		SpringJoint2D spring = Build.add<SpringJoint2D>(hook);
+		hook.AddComponent<Rigidbody2D>();
+		SpringJoint2D spring = hook.AddComponent<SpringJoint2D>();
 		spring.connectedBody = anchor;
 		spring.distance = 0f;
-		Build.add<MeshDistort>(face).hook = hook;
+		face.AddComponent<MeshDistort>().hook = hook;
 	}
 
 	static void shadows(Transform root, params string[] names)
@@ -135,6 +135,6 @@ static class Levels
 
 	static void point(string name, Transform parent, float x, float y, int sort)
 	{
-		Build.add<CustumePoint>(Build.at(name, parent, x, y)).sort = sort;
+		Build.at(name, parent, x, y).AddComponent<CustumePoint>().sort = sort;
 	}
 }

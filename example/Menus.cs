@@ -23,10 +23,10 @@ static class Menus
 		puppet("animation-horse", root.transform, true);
 		GameObject text = Build.text("text-1", root.transform, string.Empty);
 		text.transform.localPosition = new Vector3(0f, 2f, 0f);
-		PositionTween tween = Build.add<PositionTween>(text);
+		PositionTween tween = text.AddComponent<PositionTween>();
 		tween.positionHide = new Vector3(0f, 10f, 0f);
 		tween.startHidden = true;
-		GiftUnwrapping unwrapping = Build.add<GiftUnwrapping>(root);
+		GiftUnwrapping unwrapping = root.AddComponent<GiftUnwrapping>();
 		unwrapping.prefabGiftRegular = _giftRegular;
 		unwrapping.prefabGiftGolden = _giftGolden;
 	}
@@ -34,14 +34,14 @@ static class Menus
 	public static void walkInCloset()
 	{
 		GameObject touch = Build.make("touch-controller", null, UI);
-		Build.add<TouchSwipeController>(touch);
+		touch.AddComponent<TouchSwipeController>();
 
 		List<GameObject> characters = new List<GameObject> { walkin("character-daddy", "animation-daddy", "level_1", false), walkin("character-horse", "animation-horse", "level_2", true) };
 		GameObject chars = Build.make("character-selector", null, UI);
-		BoxCollider2D charsArea = Build.add<BoxCollider2D>(chars);
+		BoxCollider2D charsArea = chars.AddComponent<BoxCollider2D>();
 		charsArea.size = new Vector2(8f, 8.5f);
 		charsArea.offset = new Vector2(3f, 0.75f);
-		CharacterSelector selector = Build.add<CharacterSelector>(chars);
+		CharacterSelector selector = chars.AddComponent<CharacterSelector>();
 		selector.prefabTouchController = touch;
 		selector.characters = characters;
 
@@ -50,16 +50,16 @@ static class Menus
 			_closetItem = closetItem();
 		}
 		GameObject items = Build.make("item-selector", null, UI);
-		BoxCollider2D itemsArea = Build.add<BoxCollider2D>(items);
+		BoxCollider2D itemsArea = items.AddComponent<BoxCollider2D>();
 		itemsArea.size = new Vector2(8f, 8.5f);
 		itemsArea.offset = new Vector2(-5f, 0.75f);
-		ItemSelector itemSelector = Build.add<ItemSelector>(items);
+		ItemSelector itemSelector = items.AddComponent<ItemSelector>();
 		itemSelector.touchController = touch;
 		itemSelector.prefabClosetItem = _closetItem;
 		Build.make("scroller", items.transform, UI);
 
 		GameObject unlocked = Build.make("unlocked-indicator", null, UI);
-		Build.add<UnlockedIndicator>(unlocked);
+		unlocked.AddComponent<UnlockedIndicator>();
 		Build.text("text", unlocked.transform, string.Empty, UI);
 		Build.sprite("free-banner", unlocked.transform, 3f, 1f, UI);
 	}
@@ -67,7 +67,7 @@ static class Menus
 	public static void settings()
 	{
 		GameObject root = Build.make("plus-menu", null, UI);
-		Build.add<PlusMenu>(root);
+		root.AddComponent<PlusMenu>();
 		Transform content = Build.make("content", root.transform, UI).transform;
 		button("button-remove-ads", content, -2f, -2f, 3f, 1f);
 		Build.text("remove-ads-text", content, string.Empty, UI).transform.localPosition = new Vector3(-2f, -3f, 0f);
@@ -81,7 +81,7 @@ static class Menus
 		Transform reminders = button("icon-pack-notifications", content, -1.2f, 0f, 1f, 1f);
 		Build.sprite("on", reminders, 1f, 1f, UI);
 		Build.sprite("off", reminders, 1f, 1f, UI);
-		Build.add<NotificationReminderButton>(reminders.gameObject);
+		reminders.gameObject.AddComponent<NotificationReminderButton>();
 		button("icon-replays", content, 0f, 0f, 1f, 1f);
 		button("icon-facebook", content, 1.2f, 0f, 1f, 1f);
 		button("icon-twitter", content, 2.4f, 0f, 1f, 1f);
@@ -98,14 +98,14 @@ static class Menus
 	{
 		GameObject go = Build.sprite("ground", null, 60f, 2f, Prefabs.GROUND);
 		go.transform.position = new Vector3(0f, Scenes.groundTop - 1f, 0f);
-		Build.add<BoxCollider2D>(go);
+		go.AddComponent<BoxCollider2D>();
 	}
 
 	static GameObject walkin(string name, string puppetName, string level, bool horse)
 	{
 		GameObject go = Build.make(name, null, UI);
 		go.transform.position = new Vector3(3f, -1f, 0f);
-		Build.add<WalkinCharacter>(go).levelToLoad = level;
+		go.AddComponent<WalkinCharacter>().levelToLoad = level;
 		puppet(puppetName, go.transform, horse);
 		go.SetActive(false);
 		return go;
@@ -115,14 +115,14 @@ static class Menus
 	{
 		int layer = parent.gameObject.layer;
 		GameObject go = Build.make(name, parent, layer);
-		Build.add<CostumeApplier>(Build.make("costume-applier", go.transform, layer));
+		Build.make("costume-applier", go.transform, layer).AddComponent<CostumeApplier>();
 		Transform head = Build.sprite("head", go.transform, 1f, 1f, layer).transform;
 		head.localPosition = new Vector3(0f, 2f, 0f);
 		point("acc-head-pos", head, 0f, 0.5f, 10);
 		Transform legs = horse ? head : go.transform;
 		leg("leg-left", legs, -0.3f, 10);
 		leg("leg-right", legs, 0.3f, 20);
-		Build.add<PuppetAnimation>(go);
+		go.AddComponent<PuppetAnimation>();
 	}
 
 	static void leg(string name, Transform parent, float x, int sort)
@@ -137,13 +137,13 @@ static class Menus
 
 	static void point(string name, Transform parent, float x, float y, int sort)
 	{
-		Build.add<CustumePoint>(Build.at(name, parent, x, y)).sort = sort;
+		Build.at(name, parent, x, y).AddComponent<CustumePoint>().sort = sort;
 	}
 
 	static GameObject closetItem()
 	{
 		GameObject go = Build.make("closet-item", null, UI);
-		Build.add<ClosetItem>(go);
+		go.AddComponent<ClosetItem>();
 		Build.text("closet-item-headline", go.transform, string.Empty, UI).transform.localPosition = new Vector3(0f, 1f, 0f);
 		Build.text("closet-item-rarity", go.transform, string.Empty, UI).transform.localPosition = new Vector3(0f, 0.3f, 0f);
 		Build.text("closet-item-body", go.transform, string.Empty, UI).transform.localPosition = new Vector3(0f, -0.6f, 0f);
@@ -155,10 +155,10 @@ static class Menus
 	static GameObject gift(string name)
 	{
 		GameObject go = Build.make(name);
-		GiftUnwrapable unwrapable = Build.add<GiftUnwrapable>(go);
-		Build.add<Rigidbody2D>(go);
-		Build.add<BoxCollider2D>(go).size = new Vector2(2f, 2f);
-		Shadow shadow = Build.add<Shadow>(go);
+		GiftUnwrapable unwrapable = go.AddComponent<GiftUnwrapable>();
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+		Shadow shadow = go.AddComponent<Shadow>();
 		shadow.startScale = new Vector3(2f, 0.4f, 1f);
 		shadow.endScale = new Vector3(0.5f, 0.1f, 1f);
 		shadow.reactDist = 5f;
@@ -168,12 +168,12 @@ static class Menus
 		Build.at("corner-1", back, -0.5f, -0.5f);
 		Build.at("corner-2", back, 0.5f, -0.5f);
 		GameObject lit = Build.sprite("gift-lit", go.transform, 2.2f, 0.6f);
-		Build.add<Rigidbody2D>(lit).isKinematic = true;
-		SpringJoint2D joint = Build.add<SpringJoint2D>(lit);
+		lit.AddComponent<Rigidbody2D>().isKinematic = true;
+		SpringJoint2D joint = lit.AddComponent<SpringJoint2D>();
 		Build.make("connect-pos", lit.transform);
 		Build.sprite("gift-knot", lit.transform, 0.3f, 1f);
 		GameObject anchor = Build.make("lit-anchor", go.transform);
-		Rigidbody2D anchorBody = Build.add<Rigidbody2D>(anchor);
+		Rigidbody2D anchorBody = anchor.AddComponent<Rigidbody2D>();
 		anchorBody.isKinematic = true;
 		joint.connectedBody = anchorBody;
 		joint.enabled = false;
@@ -189,11 +189,11 @@ static class Menus
 	static GameObject goldEffect(string name, Color color)
 	{
 		GameObject pattern = Build.sprite(name + "-pattern", null, 1f, 1f);
-		Build.add<GoldPattern>(pattern);
+		pattern.AddComponent<GoldPattern>();
 		Player.prefab(pattern);
 
 		GameObject go = Build.make(name);
-		GiftGoldEffect effect = Build.add<GiftGoldEffect>(go);
+		GiftGoldEffect effect = go.AddComponent<GiftGoldEffect>();
 		effect.prefabPattern1 = pattern;
 		effect.color1 = color;
 		effect.color2 = Color.white;
@@ -207,7 +207,7 @@ static class Menus
 	{
 		GameObject go = Build.text(name, parent, string.Empty, parent.gameObject.layer);
 		go.transform.localPosition = new Vector3(0f, y, 0f);
-		Build.add<PositionTween>(go).positionHide = new Vector3(0f, -1f, 0f);
+		go.AddComponent<PositionTween>().positionHide = new Vector3(0f, -1f, 0f);
 	}
 
 	static void moreGifts()
@@ -218,7 +218,7 @@ static class Menus
 
 		Transform ads = tier<TierAds>("tier-ads", go.transform, -4.8f, 1);
 		texts(ads, "5 PACKS", "WATCH A VIDEO");
-		Build.add<HintMessage>(Build.text("max-reached", ads, "MAX REACHED TODAY", UI));
+		Build.text("max-reached", ads, "MAX REACHED TODAY", UI).AddComponent<HintMessage>();
 		Build.sprite("line", ads, 1.5f, 0.1f, UI);
 		texts(tier<Tier>("tier-1", go.transform, -2.4f, 1));
 		texts(tier<Tier>("tier-2", go.transform, 0f, 2));
@@ -226,21 +226,21 @@ static class Menus
 		Transform facebook = tier<TierSocial>("tier-facebook", go.transform, 4.8f, 1);
 		Build.sprite("logo", facebook, 1f, 1f, UI).transform.localPosition = new Vector3(0f, 1.5f, 0f);
 		Build.sprite("line", facebook, 1.5f, 0.1f, UI);
-		Build.set(Build.add<MoreGiftsScreen>(go), "prefabFacebookOverlay", Overlays.facebook());
+		Build.set(go.AddComponent<MoreGiftsScreen>(), "prefabFacebookOverlay", Overlays.facebook());
 	}
 
 	static Transform tier<T>(string name, Transform parent, float x, int packs) where T : Tier
 	{
 		GameObject go = Build.at(name, parent, x, -1.5f);
-		Build.add<BoxCollider2D>(go).size = new Vector2(2f, 3f);
-		Build.add<T>(go).colorShadow = new Color(0.5f, 0.5f, 0.5f, 1f);
+		go.AddComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
+		go.AddComponent<T>().colorShadow = new Color(0.5f, 0.5f, 0.5f, 1f);
 		for (int i = 0; i < packs; i++)
 		{
 			GameObject pack = Build.sprite("gift-drop", go.transform, 1f, 1f);
 			pack.transform.localPosition = new Vector3(0.2f * i, 8f + i, 0f);
-			Build.add<CircleCollider2D>(pack);
-			Build.add<Rigidbody2D>(pack);
-			Build.add<TierGift>(pack);
+			pack.AddComponent<CircleCollider2D>();
+			pack.AddComponent<Rigidbody2D>();
+			pack.AddComponent<TierGift>();
 		}
 		return go.transform;
 	}

@@ -10,7 +10,7 @@ static class Overlays
 	public static List<Overlay> all()
 	{
 		Overlay reminders = overlay<Overlay>("overlay-reminders", "WANT A REMINDER WHEN YOUR PACKS ARE WAITING?");
-		Build.add<ReminderDialogButtons>(dialog(reminders));
+		dialog(reminders).AddComponent<ReminderDialogButtons>();
 		Overlay free = overlay<OverlayFreeCostumesVersion>("overlay-free-costumes", "ALL COSTUMES ARE FREE IN THIS VERSION!\nTAP TO START");
 		return new List<Overlay> { prefab(reminders), prefab(free) };
 	}
@@ -20,7 +20,7 @@ static class Overlays
 		if (_facebook == null)
 		{
 			Overlay facebook = overlay<Overlay>("overlay-facebook", "SHARE ON FACEBOOK FOR A FREE PACK?");
-			Build.add<FacebookDialogButtons>(dialog(facebook));
+			dialog(facebook).AddComponent<FacebookDialogButtons>();
 			_facebook = prefab(facebook).gameObject;
 		}
 		return _facebook;
@@ -33,7 +33,7 @@ static class Overlays
 		Build.button("info-rate-now", go.transform, 3f, 0.8f, UI).transform.localPosition = new Vector3(0f, 0.5f, 0f);
 		Build.button("info-rate-later", go.transform, 3f, 0.8f, UI).transform.localPosition = new Vector3(0f, -0.5f, 0f);
 		Build.button("info-rate-never", go.transform, 3f, 0.8f, UI).transform.localPosition = new Vector3(0f, -1.5f, 0f);
-		Build.add<RateMessageBox>(go);
+		go.AddComponent<RateMessageBox>();
 		Player.prefab(go);
 		return go;
 	}
@@ -44,8 +44,8 @@ static class Overlays
 		GameObject background = Build.sprite("background", go.transform, 40f, 20f, UI);
 		GameObject content = Build.make("overlay", go.transform, UI);
 		Build.text("text", content.transform, text, UI).transform.localPosition = new Vector3(0f, 1.5f, 0f);
-		Build.add<Transition>(content);
-		T overlay = Build.add<T>(go);
+		content.AddComponent<Transition>();
+		T overlay = go.AddComponent<T>();
 		overlay.overlay = content;
 		overlay.background = background;
 		return overlay;

@@ -17,7 +17,9 @@ static class Prefabs
 	public static AudioSource sound(string name, float length)
 	{
 		GameObject go = Build.make(name);
-		AudioSource source = Build.sound(go, length);
+		AudioSource source = go.AddComponent<AudioSource>();
+		source.clip = AudioClip.Create(name, Mathf.RoundToInt(length * 44100f), 1, 44100, false);
+		source.playOnAwake = false;
 		Player.prefab(go);
 		return source;
 	}
@@ -25,16 +27,16 @@ static class Prefabs
 	public static GameObject pooled<T>(string name, float size, int layer = 0) where T : PoolItem
 	{
 		GameObject go = Build.sprite(name, null, size, size, layer);
-		Build.add<T>(go);
+		go.AddComponent<T>();
 		return prefab(go);
 	}
 
 	public static GameObject falling<T>(string name, float size, int layer) where T : PoolItem
 	{
 		GameObject go = Build.sprite(name, null, size, size, layer);
-		Build.add<Rigidbody2D>(go);
-		Build.add<CircleCollider2D>(go);
-		Build.add<T>(go);
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<CircleCollider2D>();
+		go.AddComponent<T>();
 		return prefab(go);
 	}
 
@@ -59,24 +61,24 @@ static class Prefabs
 			Build.sprite("image", go.transform, 0.8f, 0.8f).transform.localPosition = new Vector3(0f, 4.5f, 0f);
 		}
 		go.transform.position = new Vector3(0f, 0.5f, 0f);
-		Build.add<T>(go);
+		go.AddComponent<T>();
 		return prefab(go);
 	}
 
 	public static GameObject gift(string name, GiftDrop.GiftType type)
 	{
 		GameObject go = Build.sprite(name, null, 1f, 1f);
-		Build.add<Rigidbody2D>(go);
-		Build.add<BoxCollider2D>(go);
-		Build.add<GiftDrop>(go).type = type;
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<BoxCollider2D>();
+		go.AddComponent<GiftDrop>().type = type;
 		Build.make("check", go.transform);
 		Build.sprite("shadow", go.transform, 1f, 0.3f);
-		Shadow shadow = Build.add<Shadow>(go);
+		Shadow shadow = go.AddComponent<Shadow>();
 		shadow.startScale = new Vector3(1f, 0.3f, 1f);
 		shadow.endScale = new Vector3(0.3f, 0.1f, 1f);
 		shadow.reactDist = 10f;
 		shadow.shadowMaxAlpha = 0.5f;
-		Build.add<PoolItem>(go);
+		go.AddComponent<PoolItem>();
 		return prefab(go);
 	}
 
@@ -84,30 +86,30 @@ static class Prefabs
 	{
 		GameObject go = Build.sprite(name, null, 1f, 1f, layer);
 		Build.text("text", go.transform, text, layer);
-		Build.add<HintMessage>(go);
+		go.AddComponent<HintMessage>();
 		return prefab(go);
 	}
 
 	public static List<GameObject> introFlow()
 	{
-		GameObject packs = Build.make("intro-flow-packs");
-		Build.add<IntroFlowPacks>(packs).prefabHintMessage = hint("hint-packs", "OPEN YOUR GIFTS!", UI);
-		GameObject grey = Build.make("intro-flow-grey");
-		Build.add<IntroFlowGrey>(grey).prefabHintText = hint("hint-grey", "DRAG TO UNWRAP", UI);
-		GameObject golden = Build.make("intro-flow-golden");
-		Build.add<IntroFlowGolden>(golden).prefabHintText = hint("hint-golden", "GOLDEN PACKS ALWAYS GIVE A COSTUME", UI);
-		GameObject selector = Build.make("intro-flow-selector");
-		Build.add<IntroFlowSelector>(selector).prefabHintMessage = hint("hint-selector", "TRY IT ON!", UI);
-		GameObject chars = Build.make("intro-flow-swipe-chars");
-		Build.add<IntroFlowSwipeChars>(chars).prefabHintText = hint("hint-swipe-chars", "SWIPE TO CHANGE CHARACTER", UI);
-		GameObject costumes = Build.make("intro-flow-swipe-costumes");
-		Build.add<IntroFlowSwipeCostumes>(costumes).prefabHintText = hint("hint-swipe-costumes", "SWIPE TO CHANGE COSTUME", UI);
+		GameObject packs = flow<IntroFlowPacks>("packs", "OPEN YOUR GIFTS!", (item, hint) => item.prefabHintMessage = hint);
+		GameObject grey = flow<IntroFlowGrey>("grey", "DRAG TO UNWRAP", (item, hint) => item.prefabHintText = hint);
+		GameObject golden = flow<IntroFlowGolden>("golden", "GOLDEN PACKS ALWAYS GIVE A COSTUME", (item, hint) => item.prefabHintText = hint);
+		GameObject selector = flow<IntroFlowSelector>("selector", "TRY IT ON!", (item, hint) => item.prefabHintMessage = hint);
+		GameObject chars = flow<IntroFlowSwipeChars>("swipe-chars", "SWIPE TO CHANGE CHARACTER", (item, hint) => item.prefabHintText = hint);
+		GameObject costumes = flow<IntroFlowSwipeCostumes>("swipe-costumes", "SWIPE TO CHANGE COSTUME", (item, hint) => item.prefabHintText = hint);
 		List<GameObject> items = new List<GameObject> { packs, golden, grey, selector, chars, costumes };
 		for (int i = 0; i < items.Count; i++)
 		{
 			items[i].GetComponent<IntroItem>().id = i;
-			Player.prefab(items[i]);
 		}
 		return items;
+	}
+
+	static GameObject flow<T>(string name, string text, System.Action<T, GameObject> setHint) where T : IntroItem
+	{
+		GameObject go = Build.make("intro-flow-" + name);
+		setHint(go.AddComponent<T>(), hint("hint-" + name, text, UI));
+		return prefab(go);
 	}
 }

@@ -12,7 +12,7 @@ static class Scenes
 		switch (name)
 		{
 			case "first":
-				Build.add<EntryRedirecter>(Build.make("entry-redirecter"));
+				Build.make("entry-redirecter").AddComponent<EntryRedirecter>();
 				break;
 			case "entry":
 				Entry.build();
@@ -42,7 +42,7 @@ static class Scenes
 	{
 		GameObject go = Build.at("camera-main", null, 0f, 0f, -10f);
 		go.tag = "MainCamera";
-		Camera camera = Build.add<Camera>(go);
+		Camera camera = go.AddComponent<Camera>();
 		camera.orthographicSize = cameraSize;
 		camera.cullingMask = ~(1 << Prefabs.UI);
 		return go;

@@ -41,7 +41,6 @@ public abstract class Character : MonoBehaviour
 		script = this;
 		cachedTransform = transform;
 		cachedSoundEffects = SoundEffects.script;
-		legCode = -1;
 
 		AchievementCalculator.setLevel(Application.loadedLevelName);
 		ManagerTransition.script.setLastUsedChar(Application.loadedLevelName);
@@ -304,16 +303,7 @@ public abstract class Character : MonoBehaviour
 
 	protected void scaleShadow(Transform shadow, float minScale, float maxScale, float dist, float distOffset)
 	{
-		dist += distOffset;
-		if (dist > _shadowReactDist)
-		{
-			dist = _shadowReactDist;
-		}
-		else if (dist < 0)
-		{
-			dist = 0;
-		}
-
+		dist = Mathf.Clamp(dist + distOffset, 0f, _shadowReactDist);
 		float percentage = 1 / _shadowReactDist * (_shadowReactDist - dist);
 		float scale = minScale + (maxScale - minScale) * percentage;
 

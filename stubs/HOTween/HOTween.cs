@@ -134,8 +134,7 @@ namespace Holoville.HOTween
 
 		private bool targetDestroyed()
 		{
-			UnityEngine.Object o = _target as UnityEngine.Object;
-			return o is not null && (o == null || (o is Component c && c.gameObject == null));
+			return _target is UnityEngine.Object o && o == null;
 		}
 
 		internal void update(float dt)

@@ -172,7 +172,7 @@ public class GameCircleSocial : ISocialPlatform
 				Debug.Log("GameCircle: achievement unlocked " + achievementID);
 			}
 		}
-		callback?.Invoke(_localUser.authenticated);
+		callback(_localUser.authenticated);
 	}
 
 	public void ReportScore(long score, string board, Action<bool> callback)
@@ -181,7 +181,7 @@ public class GameCircleSocial : ISocialPlatform
 		{
 			AGSLeaderboardsClient.addScore(board, AGSPlayerClient.localPlayerId, score);
 		}
-		callback?.Invoke(_localUser.authenticated);
+		callback(_localUser.authenticated);
 	}
 
 	public void ShowAchievementsUI()

@@ -42,9 +42,14 @@ namespace UnityEngine
 			if (c.owner.activeInHierarchy) awake(c);
 		}
 
-		internal static void hold() { holding++; }
+		internal static void build(Action make)
+		{
+			holding++;
+			try { make(); }
+			finally { release(); }
+		}
 
-		internal static void release()
+		static void release()
 		{
 			if (--holding > 0) return;
 			Component[] list = held.ToArray();
@@ -72,19 +77,18 @@ namespace UnityEngine
 			foreach (Transform child in root.transform.children) makePrefab(child.gameObject);
 		}
 
-		static void hierarchy(GameObject go, List<GameObject> into, bool activeOnly)
+		internal static List<GameObject> hierarchy(GameObject go, bool activeOnly)
 		{
-			into.Add(go);
+			List<GameObject> list = new List<GameObject> { go };
 			foreach (Transform child in go.transform.children)
-				if (!activeOnly || child.gameObject.activeSelf) hierarchy(child.gameObject, into, activeOnly);
+				if (!activeOnly || child.gameObject.activeSelf) list.AddRange(hierarchy(child.gameObject, activeOnly));
+			return list;
 		}
 
 		internal static void activated(GameObject go)
 		{
 			if (go.prefab) return;
-			List<GameObject> list = new List<GameObject>();
-			hierarchy(go, list, true);
-			foreach (GameObject g in list)
+			foreach (GameObject g in hierarchy(go, true))
 				foreach (Component c in g.components.ToArray())
 				{
 					if (c.destroyed || c.waiting || !g.activeInHierarchy) continue;
@@ -96,9 +100,7 @@ namespace UnityEngine
 		internal static void deactivating(GameObject go)
 		{
 			if (go.prefab) return;
-			List<GameObject> list = new List<GameObject>();
-			hierarchy(go, list, true);
-			foreach (GameObject g in list)
+			foreach (GameObject g in hierarchy(go, true))
 				foreach (Component c in g.components.ToArray())
 					if (c is MonoBehaviour b)
 					{
@@ -109,7 +111,7 @@ namespace UnityEngine
 
 		internal static void enabledChanged(Behaviour be)
 		{
-			if (!(be is MonoBehaviour b) || b.owner == null || b.destroyed || !b.awoken || !b.owner.activeInHierarchy) return;
+			if (!(be is MonoBehaviour b) || !b.awoken || b.destroyed || !b.owner.activeInHierarchy) return;
 			if (b.enabled && !b.on) enable(b);
 			else if (!b.enabled && b.on) disable(b);
 		}
@@ -146,13 +148,10 @@ namespace UnityEngine
 			Player.print(e.GetType().Name + ": " + e.Message + where);
 		}
 
-		internal static object send(MonoBehaviour b, string method, object arg)
+		internal static void send(MonoBehaviour b, string method, object arg)
 		{
 			MethodInfo m = find(b.GetType(), method);
-			if (m == null) return null;
-			object result = call(b, m, arg);
-			if (result is IEnumerator routine) startCoroutine(b, routine, null);
-			return result;
+			if (m != null && call(b, m, arg) is IEnumerator routine) startCoroutine(b, routine, null);
 		}
 
 		internal static void invoke(MonoBehaviour b, string method, float time, float repeat)
@@ -229,21 +228,16 @@ namespace UnityEngine
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) throw new ArgumentException("Instantiate needs a GameObject or a Component");
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-			List<Component> pairs = new List<Component>();
-			hold();
-			try
+			build(() =>
 			{
+				List<Component> pairs = new List<Component>();
 				GameObject clone = cloneObject(source, null, map, pairs);
 				clone.name = source.name + "(Clone)";
 				clone.transform.localPosition = source.transform.position;
 				clone.transform.localRotation = source.transform.rotation;
 				for (int i = 0; i < pairs.Count; i += 2) copyFields(pairs[i], pairs[i + 1], map);
 				for (int i = 1; i < pairs.Count; i += 2) pairs[i].cloned();
-			}
-			finally
-			{
-				release();
-			}
+			});
 			return (T)map[original];
 		}
 
@@ -354,8 +348,7 @@ namespace UnityEngine
 				return;
 			}
 			if (!(obj is GameObject go)) { obj.destroyed = true; return; }
-			List<GameObject> list = new List<GameObject>();
-			hierarchy(go, list, false);
+			List<GameObject> list = hierarchy(go, false);
 			List<Component> all = new List<Component>();
 			foreach (GameObject g in list) all.AddRange(g.components);
 			retire(all);
@@ -394,23 +387,25 @@ namespace UnityEngine
 
 		internal static void loadLevel(string name, bool first)
 		{
-			foreach (GameObject go in objects.ToArray())
-				if (!go.prefab && !go.destroyed && go.transform.parentTransform == null && !go.kept) destroyNow(go);
+			foreach (GameObject go in liveObjects())
+				if (go.transform.parentTransform == null && !go.kept) destroyNow(go);
 			flush();
 			Player.print("scene: " + name);
 			Application.loadedLevelName = name;
 			Time.timeSinceLevelLoad = 0f;
-			Player.build(() => Player.buildScene?.Invoke(name));
+			build(() => Player.buildScene?.Invoke(name));
 			if (first) return;
 			int index = Player.levels == null ? -1 : Array.IndexOf(Player.levels, name);
 			foreach (GameObject go in liveObjects()) go.sendMessage("OnLevelWasLoaded", index);
 		}
 
+		static bool working(Behaviour b) { return b.enabled && !b.destroyed && !b.owner.prefab && b.owner.activeInHierarchy; }
+
 		internal static IEnumerable<Camera> cameras()
 		{
 			List<Camera> list = new List<Camera>();
 			foreach (Component c in components)
-				if (c is Camera cam && cam.enabled && !cam.destroyed && !cam.owner.prefab && cam.owner.activeInHierarchy) list.Add(cam);
+				if (c is Camera cam && working(cam)) list.Add(cam);
 			list.Sort((a, b) => b.depth.CompareTo(a.depth));
 			return list;
 		}
@@ -419,9 +414,9 @@ namespace UnityEngine
 		{
 			Collider2D best = null;
 			float bestDepth = 0f, bestZ = 0f;
-			foreach (Component c in components.ToArray())
+			foreach (Component c in components)
 			{
-				if (!(c is Collider2D col) || !col.enabled || col.destroyed || col.owner.prefab || !col.owner.activeInHierarchy) continue;
+				if (!(c is Collider2D col) || !working(col)) continue;
 				Camera cam = Player.cameraFor(col.gameObject);
 				if (cam == null || !col.OverlapPoint(cam.ScreenToWorldPoint(Input.mousePosition))) continue;
 				float z = col.transform.position.z;

@@ -73,23 +73,17 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> found = new List<T>();
-			collect(found, typeof(T));
+			if (activeInHierarchy)
+				foreach (GameObject g in Engine.hierarchy(this, true))
+					foreach (Component c in g.components)
+						if (!c.destroyed && c is T t) found.Add(t);
 			return found.ToArray();
-		}
-
-		void collect<T>(List<T> found, Type type)
-		{
-			if (!activeInHierarchy) return;
-			foreach (Component c in components)
-				if (!c.destroyed && type.IsInstanceOfType(c)) found.Add((T)(object)c);
-			foreach (Transform child in _transform.children) child.gameObject.collect(found, type);
 		}
 
 		public void SetActive(bool value)
 		{
 			if (active == value) return;
-			bool was = activeInHierarchy;
-			if (!value && was) Engine.deactivating(this);
+			if (!value && activeInHierarchy) Engine.deactivating(this);
 			active = value;
 			if (value && activeInHierarchy) Engine.activated(this);
 		}

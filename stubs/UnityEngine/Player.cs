@@ -10,12 +10,7 @@ namespace UnityEngine
 		public static string[] levels;
 		public static Action<string> log = Console.WriteLine;
 
-		public static void build(Action make)
-		{
-			Engine.hold();
-			try { make(); }
-			finally { Engine.release(); }
-		}
+		public static void build(Action make) { Engine.build(make); }
 
 		public static void prefab(GameObject root) { Engine.makePrefab(root); }
 

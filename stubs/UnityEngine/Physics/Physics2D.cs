@@ -42,7 +42,7 @@ namespace UnityEngine
 
 		sealed class Link
 		{
-			public Joint2D joint;
+			public AnchoredJoint2D joint;
 			public Body a, b;
 			public Vector2 la, lb;
 		}
@@ -70,7 +70,7 @@ namespace UnityEngine
 			Dictionary<Rigidbody2D, Body> bodies = new Dictionary<Rigidbody2D, Body>();
 			List<Body> all = new List<Body>();
 			List<Collider2D> colliders = new List<Collider2D>(), ground = new List<Collider2D>();
-			List<Joint2D> joints = new List<Joint2D>();
+			List<AnchoredJoint2D> joints = new List<AnchoredJoint2D>();
 			foreach (GameObject go in GameObject.live)
 			{
 				if (!go.activeInHierarchy) continue;
@@ -79,7 +79,7 @@ namespace UnityEngine
 					if (c.destroyed) continue;
 					if (c is Rigidbody2D rb) { Body b = body(rb, all.Count); bodies[rb] = b; all.Add(b); }
 					else if (c is Collider2D col && col.enabled && go.layer != uiLayer) colliders.Add(col);
-					else if (c is Joint2D j && j.enabled) joints.Add(j);
+					else if (c is AnchoredJoint2D j && j.enabled) joints.Add(j);
 				}
 			}
 			foreach (Collider2D col in colliders)
@@ -91,7 +91,7 @@ namespace UnityEngine
 			foreach (Body b in all) mass(b);
 			int[] root = Enumerable.Range(0, all.Count).ToArray();
 			List<Link> links = new List<Link>();
-			foreach (Joint2D j in joints)
+			foreach (AnchoredJoint2D j in joints)
 			{
 				Rigidbody2D ra = j.GetComponent<Rigidbody2D>();
 				if (ra == null || j.connectedBody == null || !bodies.TryGetValue(ra, out Body a) || !bodies.TryGetValue(j.connectedBody, out Body b) || a == b) continue;
@@ -253,12 +253,11 @@ namespace UnityEngine
 			b.invI = 1f / spread;
 		}
 
-		static Link link(Joint2D j, Body a, Body b)
+		static Link link(AnchoredJoint2D j, Body a, Body b)
 		{
-			Vector2 anchor = j is AnchoredJoint2D aj ? aj.anchor : new Vector2(), connected = j is AnchoredJoint2D cj ? cj.connectedAnchor : new Vector2();
 			Link l = new Link { joint = j, a = a, b = b };
-			l.la = rotate((Vector2)a.rb.transform.TransformPoint(anchor) - a.x0, -a.a0);
-			l.lb = rotate((Vector2)b.rb.transform.TransformPoint(connected) - b.x0, -b.a0);
+			l.la = rotate((Vector2)a.rb.transform.TransformPoint(j.anchor) - a.x0, -a.a0);
+			l.lb = rotate((Vector2)b.rb.transform.TransformPoint(j.connectedAnchor) - b.x0, -b.a0);
 			if (!j.seen)
 			{
 				j.seen = true;
@@ -301,9 +300,11 @@ namespace UnityEngine
 			return best - q.y;
 		}
 
+		static float weight(Body b, Vector2 r, Vector2 n) { return b.invM + b.invI * cross(r, n) * cross(r, n); }
+
 		static void push(Body a, Vector2 ra, Body b, Vector2 rb, Vector2 n, float c, float compliance, float limit = float.MaxValue)
 		{
-			float wa = a.invM + a.invI * cross(ra, n) * cross(ra, n), wb = b == null ? 0f : b.invM + b.invI * cross(rb, n) * cross(rb, n);
+			float wa = weight(a, ra, n), wb = b == null ? 0f : weight(b, rb, n);
 			if (wa + wb + compliance <= 0f) return;
 			Vector2 p = n * Mathf.Clamp(-c / (wa + wb + compliance), -limit, limit);
 			a.x += p * a.invM;
@@ -318,18 +319,19 @@ namespace UnityEngine
 			Body a = l.a, b = l.b;
 			Vector2 ra = rotate(l.la, a.a), rb = rotate(l.lb, b.a), d = a.x + ra - b.x - rb;
 			float length = d.magnitude;
-			Joint2D j = l.joint;
-			if (j is SpringJoint2D spring)
+			AnchoredJoint2D j = l.joint;
+			if (length > 1e-6f)
 			{
-				if (length < 1e-6f) return;
-				float k = (float)Math.Pow(2 * Math.PI * Math.Max(spring.frequency, 0.01f), 2) / (a.invM + b.invM);
-				push(a, ra, b, rb, d / length, length - spring.distance, 1f / (k * h * h));
+				float target = 0f, compliance = 0f;
+				if (j is SpringJoint2D spring)
+				{
+					float k = (float)Math.Pow(2 * Math.PI * Math.Max(spring.frequency, 0.01f), 2) / (a.invM + b.invM);
+					target = spring.distance;
+					compliance = 1f / (k * h * h);
+				}
+				else if (j is DistanceJoint2D) target = j.rest;
+				push(a, ra, b, rb, d / length, length - target, compliance);
 			}
-			else if (j is DistanceJoint2D)
-			{
-				if (length > 1e-6f) push(a, ra, b, rb, d / length, length - j.rest, 0f);
-			}
-			else if (length > 1e-6f) push(a, ra, b, rb, d / length, length, 0f);
 			if (j is HingeJoint2D hinge && hinge.useLimits && a.invI + b.invI > 0f)
 			{
 				float angle = wrap(a.a - b.a - j.reference) * Mathf.Rad2Deg, lo = Math.Min(hinge.limits.min, hinge.limits.max), hi = Math.Max(hinge.limits.min, hinge.limits.max);
@@ -346,7 +348,7 @@ namespace UnityEngine
 			Vector2 ra = rotate(l.la, a.a), rb = rotate(l.lb, b.a), d = a.x + ra - b.x - rb;
 			if (d.magnitude < 1e-6f) return;
 			Vector2 n = d.normalized;
-			float wa = a.invM + a.invI * cross(ra, n) * cross(ra, n), wb = b.invM + b.invI * cross(rb, n) * cross(rb, n);
+			float wa = weight(a, ra, n), wb = weight(b, rb, n);
 			if (wa + wb <= 0f) return;
 			float closing = Vector2.Dot(a.v + new Vector2(-a.w * ra.y, a.w * ra.x) - b.v - new Vector2(-b.w * rb.y, b.w * rb.x), n);
 			Vector2 p = n * (-closing * Math.Min(1f, 4f * (float)Math.PI * spring.frequency * spring.dampingRatio * h) / (wa + wb));

@@ -103,7 +103,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 		public void Authenticate(Action<bool> callback)
 		{
 			authenticated = true;
-			callback?.Invoke(true);
+			callback(true);
 		}
 	}
 }

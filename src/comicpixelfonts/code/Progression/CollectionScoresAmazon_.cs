@@ -29,7 +29,6 @@ public class CollectionScoresAmazon : CollectionScores {
 			return;
 		}
 
-		
 		if (response.IsError()) {
 		} else {
 			this.add(response.playerId, response.score/10);

@@ -22,7 +22,10 @@ public class OverlayManager : MonoBehaviour
         DontDestroyOnLoad(this);
 
         parseOverlays();
-        if (Settings.ALL_COSTUMES_AVAILABLE) add(typeof(OverlayFreeCostumesVersion));
+        if (Settings.ALL_COSTUMES_AVAILABLE)
+        {
+            add(typeof(OverlayFreeCostumesVersion));
+        }
     }
 
     private void parseOverlays()

@@ -55,11 +55,9 @@ public class PuppetAnimation : AnimationAbstract
 	private void step()
 	{
 		_side = -_side;
-		TweenParms parms = null;
-
 		for (int i = 0; i < _parts.Length; i++)
 		{
-			parms = new TweenParms()
+			TweenParms parms = new TweenParms()
 				.Prop("localRotation", _rest[i] * Quaternion.Euler(new Vector3(0, 0, PART_ANGLES[i] * _side)))
 				.Ease(EaseType.EaseInOutSine);
 			if (i == _parts.Length - 1)
