@@ -14,7 +14,7 @@ public class GiftTests
 
 	static string prefs(params string[] lines)
 	{
-		string path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+		string path = Session.newPrefs();
 		File.WriteAllLines(path, lines.Prepend("i has_played_before 1"));
 		return path;
 	}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using UnionAssets.FLE;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -12,15 +11,11 @@ public class RunTests
 {
 	const string board1 = "CgkIzNvK4_4MEAIQAQ";
 
-	static Session at(string level, string prefs = "", string platform = "Android", string device = null, Action before = null)
+	static Session at(string level, string prefs = "", string platform = "Android", string device = null, params string[] servers)
 	{
-		string file = Path.Combine(Path.GetTempPath(), "runs-" + Guid.NewGuid().ToString("N") + ".prefs");
-		AppDomain.CurrentDomain.ProcessExit += (sender, args) => File.Delete(file);
+		string file = Session.newPrefs(servers);
 		File.WriteAllText(file, ("s settings-last-level " + level + "|" + prefs).Replace("|", "\n").Replace("TODAY", day(0)).Replace("YESTERDAY", day(-1)) + "\n");
-		Session session = new Session(platform, device, 1, file);
-		before?.Invoke();
-		session.run("wait 4");
-		return session;
+		return Session.started(platform, device, 1, file);
 	}
 
 	static string day(int offset)
@@ -233,10 +228,6 @@ public class RunTests
 		Session session = new Session();
 		ProgressionManagerAbstract progression = ProgressionManager.getInstance();
 		Func<string, bool> unlocked = name => session.logged("achievement unlocked " + progression.getAchievementId(name));
-		foreach (string name in new[] { "level_2_20_meter", "level_2_80_meter", "level_2_100_club", "level_1_more_than_20_meters_x3", "level_1_more_than_20_meters_x5", "level_1_100_club", "level_1_300_club", "level_1_10_falls_forward", "level_1_10_falls_backward", "level_1_5_friend_beaten" })
-		{
-			SA_Singleton<GooglePlayManager>.instance.addAchievement(progression.getAchievementId(name));
-		}
 		AchievementCalculator.setLevel("level_2");
 		AchievementCalculator.getInstance().submitDistance(90f);
 		session.run("wait 4");
@@ -283,14 +274,7 @@ public class RunTests
 	[InlineData("f highscore_level_1 10.5|f highscore_level_1_previous 30", "1080 3050", "record 10.50|friend 30.50", "friend 10.80|previous|distance 30.00")]
 	public void scoreLines(string prefs, string friends, string shown, string hidden)
 	{
-		Session session = at("level_1", prefs, before: () =>
-		{
-			foreach (string score in friends.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-			{
-				SA_Singleton<GooglePlayManager>.instance.addFriend(score, score, null);
-				SA_Singleton<GooglePlayManager>.instance.addScore(board1, score, long.Parse(score));
-			}
-		});
+		Session session = at("level_1", prefs, servers: friends.Split(' ', StringSplitOptions.RemoveEmptyEntries).SelectMany(score => new[] { "friend " + score + " " + score, "score " + board1 + " " + score + " " + score }).ToArray());
 		string screen = session.show();
 		Func<string, string> line = name => "line-" + name.Replace(" ", "(Clone)/text: ");
 		foreach (string name in shown.Split('|'))

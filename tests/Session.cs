@@ -15,15 +15,23 @@ public class Session
 
 	public Session(string platform = "Android", string device = null, int seed = 1, string prefs = null)
 	{
-		if (prefs == null)
-		{
-			prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
-			AppDomain.CurrentDomain.ProcessExit += (sender, args) => File.Delete(this.prefs);
-		}
-		this.prefs = prefs;
+		this.prefs = prefs ?? newPrefs();
 		_platform = platform;
 		_device = device;
 		game = new Game(platform, device, seed, this.prefs, log.Add);
+	}
+
+	public string servers
+	{
+		get { return Path.Combine(Path.GetDirectoryName(prefs), "servers.txt"); }
+	}
+
+	public static string newPrefs(params string[] servers)
+	{
+		string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"))).FullName;
+		AppDomain.CurrentDomain.ProcessExit += (sender, args) => Directory.Delete(folder, true);
+		File.WriteAllLines(Path.Combine(folder, "servers.txt"), servers);
+		return Path.Combine(folder, "game.prefs");
 	}
 
 	public static Session started(string platform = "Android", string device = null, int seed = 1, string prefs = null)

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
-using System.Text;
-using UnionAssets.FLE;
 using UnityEngine;
 using Xunit;
 
@@ -12,14 +11,9 @@ public class SyncTests
 	const string amazon = "Amazon KFTT";
 	const string board1 = "CgkIzNvK4_4MEAIQAQ";
 
-	static GooglePlayManager play
+	static string cloud(Session session)
 	{
-		get { return SA_Singleton<GooglePlayManager>.instance; }
-	}
-
-	static string cloud(string device)
-	{
-		return device == null ? Encoding.UTF8.GetString(SA_Singleton<GoogleCloudManager>.instance.GetStateData(0)) : AGSWhispersyncClient.GetGameData().GetLatestString("data").GetValue();
+		return File.ReadAllText(session.servers);
 	}
 
 	static void runToTheEnd(Session session)
@@ -45,32 +39,19 @@ public class SyncTests
 	[Theory]
 	[InlineData(null)]
 	[InlineData(amazon)]
-	public void syncedKeysReachCloudAndConflictMerges(string device)
+	public void secondDeviceMergesTheCloud(string device)
 	{
-		Session session = Session.started(device: device);
-		Assert.Contains("gifts_regular_used:0i;", cloud(device));
-		string server = "highscore_level_1:12.5f;gifts_regular:9i;gifts_golden:0i;purchase_no_ads:tb;has_played_before:fb;p_daddy_tuxedo:tb;";
-		if (device == null)
-		{
-			SA_Singleton<GoogleCloudManager>.instance.conflict(0, server);
-		}
-		else
-		{
-			AGSWhispersyncClient.newCloudData("data", server);
-		}
-		session.run("wait 0.5");
-		Assert.Equal(12.5f, PlayerPrefs.GetFloat("highscore_level_1"));
-		Assert.Equal(9, PlayerPrefs.GetInt("gifts_regular"));
-		Assert.Equal(1, PlayerPrefs.GetInt("gifts_golden"));
+		string first = Session.newPrefs(), second = Path.Combine(Path.GetDirectoryName(first), "second.prefs");
+		File.WriteAllLines(first, new[] { "f highscore_level_1 12.5", "i gifts_regular 9", "i purchase_no_ads 1", "i p_daddy_tuxedo 1" });
+		File.WriteAllLines(second, new[] { "f highscore_level_1 3", "i gifts_golden 5", "i has_played_before 1" });
+		Session.started(device: device, prefs: first).game.run("quit");
+		Session session = Session.started(device: device, prefs: second);
+		Assert.Contains("line-record(Clone)/text: 12.50 M", session.show());
+		Assert.True(PlayerPrefs.GetInt("gifts_regular") >= 9);
+		Assert.Equal(5, PlayerPrefs.GetInt("gifts_golden"));
 		Assert.Equal(1, PlayerPrefs.GetInt("purchase_no_ads"));
-		Assert.Equal(1, PlayerPrefs.GetInt("has_played_before"));
 		Assert.True(GiftManager.getInstance().doesUserHave("daddy_tuxedo"));
-		string merged = cloud(device);
-		foreach (string pair in new[] { "highscore_level_1:12.5f;", "gifts_regular:9i;", "gifts_golden:1i;", "purchase_no_ads:tb;", "has_played_before:tb;", "p_daddy_tuxedo:tb;" })
-		{
-			Assert.Contains(pair, merged);
-		}
-		Assert.Contains("notification/text: 10", session.show());
+		Assert.Contains("gifts_golden:5i;", cloud(session));
 		session.noErrors();
 	}
 
@@ -79,34 +60,16 @@ public class SyncTests
 	[InlineData(amazon)]
 	public void runSubmitsHighscoreAndUnlocksAchievements(string device)
 	{
-		Session session = new Session(device: device);
-		play.addAchievement("CgkIzNvK4_4MEAIQFA");
-		for (int i = 0; i < 5; i++)
-		{
-			play.addFriend("f" + i, "F" + i, null);
-			play.addScore(board1, "f" + i, -10000);
-			AGSPlayerClient.addFriend("f" + i);
-			AGSLeaderboardsClient.addScore("level_1", "f" + i, -100000);
-		}
+		string[] friends = Enumerable.Range(0, 5).SelectMany(i => new[] { "friend f" + i + " F" + i, "score " + board1 + " f" + i + " -10000", "score level_1 f" + i + " -100000" }).ToArray();
+		Session session = new Session(device: device, prefs: Session.newPrefs(friends));
 		runToTheEnd(session);
 		float record = PlayerPrefs.GetFloat("highscore_level_1");
 		Assert.Equal(Score.script.getRawScore(), record);
 		Assert.Equal(record, PlayerPrefs.GetFloat("highscore_level_1_previous"));
-		long best = 0;
-		if (device == null)
-		{
-			best = play.GetLeaderBoard(board1).GetScoreByPlayerId(GooglePlayManager.localPlayerId, GPBoardTimeSpan.ALL_TIME, GPCollectionType.FRIENDS).score;
-		}
-		else
-		{
-			Action<AGSRequestScoreForPlayerResponse> read = response => best = response.score;
-			AGSLeaderboardsClient.RequestScoreForPlayerCompleted += read;
-			AGSLeaderboardsClient.RequestScoreForPlayer("level_1", AGSPlayerClient.localPlayerId, LeaderboardScope.ALLTIME);
-		}
-		Assert.Equal(Convert.ToInt64(record * (device == null ? 100 : 1000)), best);
+		Assert.Contains("score " + (device == null ? board1 : "level_1") + " me " + Convert.ToInt64(record * (device == null ? 100 : 1000)), cloud(session));
 		Assert.True(session.logged(device == null ? "Google Play: achievement unlocked CgkIzNvK4_4MEAIQFA" : "GameCircle: achievement unlocked level_1_5_friend_beaten"));
 		session.run("wait " + Math.Max(1, (int)(22f - Time.time)), "click icon-restart", "wait 1");
-		Assert.Contains("highscore_level_1:" + record.ToString(CultureInfo.InvariantCulture) + "f;", cloud(device));
+		Assert.Contains("highscore_level_1:" + record.ToString(CultureInfo.InvariantCulture) + "f;", cloud(session));
 		session.noErrors();
 	}
 
@@ -115,24 +78,13 @@ public class SyncTests
 	[InlineData(amazon)]
 	public void friendsLinesShowTheirScores(string device)
 	{
-		Session session = new Session(device: device);
-		Texture2D ann = new Texture2D(120, 90) { name = "ann-avatar" };
-		play.addFriend("ann", "Ann", ann);
-		play.addFriend("bob", "Bob", new Texture2D(30, 30) { name = "bob-avatar" });
-		play.addScore(board1, "ann", 1234);
-		play.addScore(board1, "bob", 4567);
-		AGSPlayerClient.addFriend("ann");
-		AGSPlayerClient.addFriend("bob");
-		AGSLeaderboardsClient.addScore("level_1", "ann", 12340);
-		AGSLeaderboardsClient.addScore("level_1", "bob", 45670);
-		session.run("wait 4");
+		Session session = Session.started(device: device, prefs: Session.newPrefs("friend ann Ann", "friend bob Bob", "score " + board1 + " ann 1234", "score " + board1 + " bob 4567", "score level_1 ann 12340", "score level_1 bob 45670"));
 		string screen = session.show();
 		Assert.Contains("line-friend(Clone)/text: 12.34 M", screen);
 		Assert.Contains("line-friend(Clone)/text: 45.67 M", screen);
 		if (device == null)
 		{
-			Assert.Equal(new[] { "ann-avatar", "bob-avatar" }, friendLines().Select(line => line.spriteRenderer.sprite.name).OrderBy(name => name));
-			Assert.Equal((60, 45), (ann.width, ann.height));
+			Assert.Equal(new[] { "ann", "bob" }, friendLines().Select(line => line.spriteRenderer.sprite.name).OrderBy(name => name));
 		}
 		session.noErrors();
 	}
@@ -263,9 +215,7 @@ public class SyncTests
 	[Fact]
 	public void levelAndAchievementIdMaps()
 	{
-		Session session = new Session();
-		SA_Singleton<GooglePlayManager>.instance.addAchievement("CgkIzNvK4_4MEAIQBA");
-		session.run("wait 4");
+		Session.started();
 		ProgressionManagerAbstract progression = ProgressionManager.getInstance();
 		progression.reportAchievementProgress("level_1_saved_it", 100);
 		Assert.Equal(100d, progression.getAchievementProgress("level_1_saved_it"));

@@ -1,4 +1,4 @@
-// Stand-in for the Amazon GameCircle plugin: Whispersync, leaderboards, friends and the GameCircleSocial platform.
+// Stand-in for the Amazon GameCircle plugin: Whispersync, leaderboards, friends and the GameCircleSocial platform; the servers' side is kept by Servers.cs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,30 +9,29 @@ public enum LeaderboardScope { ALLTIME }
 
 public class AGSSyncableString
 {
-	private string _value;
+	private readonly string _name;
+
+	internal AGSSyncableString(string name)
+	{
+		_name = name;
+	}
 
 	public string GetValue()
 	{
-		return _value;
+		return Servers.get("whispersync " + _name);
 	}
 
 	public void Set(string value)
 	{
-		_value = value;
+		Servers.put("whispersync " + _name, value);
 	}
 }
 
 public class AGSGameDataMap
 {
-	private readonly Dictionary<string, AGSSyncableString> _strings = new Dictionary<string, AGSSyncableString>();
-
 	public AGSSyncableString GetLatestString(string name)
 	{
-		if (!_strings.TryGetValue(name, out AGSSyncableString value))
-		{
-			_strings[name] = value = new AGSSyncableString();
-		}
-		return value;
+		return new AGSSyncableString(name);
 	}
 }
 
@@ -45,12 +44,11 @@ public static class AGSWhispersyncClient
 	public static event Action OnFirstSynchronizeEvent;
 	public static event Action OnAlreadySynchronizedEvent;
 	public static event Action OnSyncFailedEvent;
-	private static readonly AGSGameDataMap _gameData = new AGSGameDataMap();
 	private static bool _synchronized;
 
 	public static AGSGameDataMap GetGameData()
 	{
-		return _gameData;
+		return new AGSGameDataMap();
 	}
 
 	public static void Synchronize()
@@ -62,12 +60,6 @@ public static class AGSWhispersyncClient
 		}
 		_synchronized = true;
 		OnFirstSynchronizeEvent?.Invoke();
-	}
-
-	public static void newCloudData(string name, string value)
-	{
-		_gameData.GetLatestString(name).Set(value);
-		OnNewCloudDataEvent?.Invoke();
 	}
 }
 
@@ -97,20 +89,11 @@ public class AGSRequestFriendIdsResponse
 public static class AGSLeaderboardsClient
 {
 	public static event Action<AGSRequestScoreForPlayerResponse> RequestScoreForPlayerCompleted;
-	private static readonly Dictionary<(string, string), long> _scores = new Dictionary<(string, string), long>();
 
 	public static void RequestScoreForPlayer(string leaderboardId, string playerId, LeaderboardScope scope, int userData = 0)
 	{
-		bool found = _scores.TryGetValue((leaderboardId, playerId), out long score);
-		RequestScoreForPlayerCompleted?.Invoke(new AGSRequestScoreForPlayerResponse { leaderboardId = leaderboardId, playerId = playerId, score = score, error = !found });
-	}
-
-	public static void addScore(string leaderboardId, string playerId, long score)
-	{
-		if (!_scores.TryGetValue((leaderboardId, playerId), out long best) || score > best)
-		{
-			_scores[(leaderboardId, playerId)] = score;
-		}
+		string score = Servers.get("score " + leaderboardId + " " + playerId);
+		RequestScoreForPlayerCompleted?.Invoke(new AGSRequestScoreForPlayerResponse { leaderboardId = leaderboardId, playerId = playerId, score = score == null ? 0 : long.Parse(score), error = score == null });
 	}
 }
 
@@ -118,16 +101,15 @@ public static class AGSPlayerClient
 {
 	public const string localPlayerId = "me";
 	public static event Action<AGSRequestFriendIdsResponse> RequestFriendIdsCompleted;
-	private static readonly List<string> _friendIds = new List<string>();
 
 	public static void RequestFriendIds(int userData = 0)
 	{
-		RequestFriendIdsCompleted?.Invoke(new AGSRequestFriendIdsResponse { friendIds = new List<string>(_friendIds) });
-	}
-
-	public static void addFriend(string playerId)
-	{
-		_friendIds.Add(playerId);
+		List<string> friendIds = new List<string>();
+		foreach (string[] friend in Servers.find("friend", 3))
+		{
+			friendIds.Add(friend[1]);
+		}
+		RequestFriendIdsCompleted?.Invoke(new AGSRequestFriendIdsResponse { friendIds = friendIds });
 	}
 }
 
@@ -135,7 +117,6 @@ public class GameCircleSocial : ISocialPlatform
 {
 	private static GameCircleSocial _instance;
 	private readonly LocalUser _localUser = new LocalUser();
-	private readonly Dictionary<string, double> _achievements = new Dictionary<string, double>();
 
 	public static GameCircleSocial Instance
 	{
@@ -155,18 +136,19 @@ public class GameCircleSocial : ISocialPlatform
 	public void LoadAchievements(Action<IAchievement[]> callback)
 	{
 		List<IAchievement> list = new List<IAchievement>();
-		foreach (var entry in _achievements)
+		foreach (string[] achievement in Servers.find("achievement", 3))
 		{
-			list.Add(new Achievement { id = entry.Key, percentCompleted = entry.Value });
+			list.Add(new Achievement { id = achievement[1], percentCompleted = double.Parse(achievement[2]) });
 		}
 		callback(list.ToArray());
 	}
 
 	public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 	{
-		if (_localUser.authenticated && (!_achievements.TryGetValue(achievementID, out double old) || progress > old))
+		string old = Servers.get("achievement " + achievementID);
+		if (_localUser.authenticated && (old == null || progress > double.Parse(old)))
 		{
-			_achievements[achievementID] = progress;
+			Servers.put("achievement " + achievementID, progress.ToString());
 			if (progress >= 100d)
 			{
 				Debug.Log("GameCircle: achievement unlocked " + achievementID);
@@ -179,7 +161,8 @@ public class GameCircleSocial : ISocialPlatform
 	{
 		if (_localUser.authenticated)
 		{
-			AGSLeaderboardsClient.addScore(board, AGSPlayerClient.localPlayerId, score);
+			Servers.submit(board, AGSPlayerClient.localPlayerId, score);
+			Debug.Log("GameCircle: score " + score + " submitted to " + board);
 		}
 		callback(_localUser.authenticated);
 	}

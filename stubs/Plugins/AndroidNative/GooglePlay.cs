@@ -1,5 +1,6 @@
-// Stand-in for the Android Native plugin's Google Play services: sign-in, cloud save, leaderboards, achievements, players.
+// Stand-in for the Android Native plugin's Google Play services: sign-in, cloud save, leaderboards, achievements, players; the servers' side is kept by Servers.cs.
 using System.Collections.Generic;
+using System.Text;
 using UnionAssets.FLE;
 using UnityEngine;
 
@@ -31,33 +32,25 @@ public class GoogleCloudResult
 
 public class GoogleCloudManager : SA_Singleton<GoogleCloudManager>
 {
-	private readonly Dictionary<int, byte[]> _states = new Dictionary<int, byte[]>();
-	private int _version;
-
 	public byte[] GetStateData(int stateKey)
 	{
-		return _states.TryGetValue(stateKey, out byte[] data) ? data : null;
+		string data = Servers.get("cloud " + stateKey);
+		return data == null ? null : Encoding.UTF8.GetBytes(data);
 	}
 
 	public void updateState(int stateKey, byte[] data)
 	{
-		_states[stateKey] = data;
+		Servers.put("cloud " + stateKey, Encoding.UTF8.GetString(data));
 	}
 
 	public void loadAllStates()
 	{
-		dispatch("all_states_loaded");
+		Servers.answerLater(() => dispatch("all_states_loaded"));
 	}
 
 	public void resolveState(int stateKey, byte[] resolvedData, string resolvedVersion)
 	{
-		_states[stateKey] = resolvedData;
-	}
-
-	public void conflict(int stateKey, string serverData)
-	{
-		_version++;
-		dispatch("state_conflict", new GoogleCloudResult { stateKey = stateKey, resolvedVersion = _version.ToString(), serverConflictDataString = serverData });
+		updateState(stateKey, resolvedData);
 	}
 }
 
@@ -92,6 +85,10 @@ public class GPLeaderBoard
 public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 {
 	public const string localPlayerId = "me";
+	private static readonly string[] _listing = ("CgkIzNvK4_4MEAIQAg CgkIzNvK4_4MEAIQAw CgkIzNvK4_4MEAIQBQ CgkIzNvK4_4MEAIQBg CgkIzNvK4_4MEAIQBA CgkIzNvK4_4MEAIQBw CgkIzNvK4_4MEAIQCA "
+		+ "CgkIzNvK4_4MEAIQCQ CgkIzNvK4_4MEAIQCg CgkIzNvK4_4MEAIQCw CgkIzNvK4_4MEAIQDA CgkIzNvK4_4MEAIQGA CgkIzNvK4_4MEAIQFw CgkIzNvK4_4MEAIQGQ CgkIzNvK4_4MEAIQDg "
+		+ "CgkIzNvK4_4MEAIQDw CgkIzNvK4_4MEAIQEA CgkIzNvK4_4MEAIQEQ CgkIzNvK4_4MEAIQEg CgkIzNvK4_4MEAIQFA CgkIzNvK4_4MEAIQHQ CgkIzNvK4_4MEAIQHg CgkIzNvK4_4MEAIQHw "
+		+ "CgkIzNvK4_4MEAIQIA CgkIzNvK4_4MEAIQIQ CgkIzNvK4_4MEAIQIg").Split(' ');
 	public Dictionary<string, GPAchievement> achievements = new Dictionary<string, GPAchievement>();
 	public List<string> friendsList = new List<string>();
 	private readonly Dictionary<string, GooglePlayerTemplate> _players = new Dictionary<string, GooglePlayerTemplate>();
@@ -99,6 +96,10 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void LoadAchievements()
 	{
+		foreach (string id in _listing)
+		{
+			achievements[id] = new GPAchievement { id = id, state = Servers.get("achievement " + id) == null ? GPAchievementState.STATE_REVEALED : GPAchievementState.STATE_UNLOCKED };
+		}
 		dispatch("achievements_loaded");
 	}
 
@@ -107,6 +108,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		if (achievements.TryGetValue(achievementId, out GPAchievement achievement) && achievement.state != GPAchievementState.STATE_UNLOCKED)
 		{
 			achievement.state = GPAchievementState.STATE_UNLOCKED;
+			Servers.put("achievement " + achievementId, "100");
 			Debug.Log("Google Play: achievement unlocked " + achievementId);
 		}
 	}
@@ -123,6 +125,14 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void LoadConnectedPlayers()
 	{
+		foreach (string[] friend in Servers.find("friend", 3))
+		{
+			_players[friend[1]] = new GooglePlayerTemplate { playerId = friend[1], name = friend[2], icon = new Texture2D(96, 96) { name = friend[1] } };
+			if (!friendsList.Contains(friend[1]))
+			{
+				friendsList.Add(friend[1]);
+			}
+		}
 		dispatch("players_loaded");
 	}
 
@@ -133,6 +143,14 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void LoadTopScores(string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
 	{
+		GPLeaderBoard board = _leaderboards[leaderboardId] = new GPLeaderBoard();
+		foreach (string[] score in Servers.find("score", 4))
+		{
+			if (score[1] == leaderboardId)
+			{
+				board.scores[score[2]] = new GPScore { score = long.Parse(score[3]) };
+			}
+		}
 		dispatch("score_request_received");
 	}
 
@@ -143,32 +161,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void SubmitScoreById(string leaderboardId, long score)
 	{
-		addScore(leaderboardId, localPlayerId, score);
-	}
-
-	public void addAchievement(string achievementId)
-	{
-		achievements[achievementId] = new GPAchievement { id = achievementId };
-	}
-
-	public void addFriend(string playerId, string name, Texture2D icon)
-	{
-		_players[playerId] = new GooglePlayerTemplate { playerId = playerId, name = name, icon = icon };
-		if (!friendsList.Contains(playerId))
-		{
-			friendsList.Add(playerId);
-		}
-	}
-
-	public void addScore(string leaderboardId, string playerId, long score)
-	{
-		if (!_leaderboards.TryGetValue(leaderboardId, out GPLeaderBoard board))
-		{
-			_leaderboards[leaderboardId] = board = new GPLeaderBoard();
-		}
-		if (!board.scores.TryGetValue(playerId, out GPScore best) || score > best.score)
-		{
-			board.scores[playerId] = new GPScore { score = score };
-		}
+		Servers.submit(leaderboardId, localPlayerId, score);
+		Debug.Log("Google Play: score " + score + " submitted to " + leaderboardId);
 	}
 }
