@@ -308,6 +308,25 @@ public class RunTests
 		session.noErrors();
 	}
 
+	[Fact]
+	public void restartDuringTheFallEndsTheRunOnce()
+	{
+		Session session = at("level_1", "f highscore_level_1 0.2");
+		for (int taps = 0; taps < 60 && !Character.script.getHasDied(); taps++)
+		{
+			session.run("tap", "wait 0.25");
+		}
+		float score = Score.script.getRawScore();
+		Assert.False(Character.script.getIsLyingStill());
+		session.run("click icon-restart", "wait 1.5");
+		Assert.Equal(score, PlayerPrefs.GetFloat("highscore_level_1"));
+		Assert.Equal(1, PlayerPrefs.GetInt("level_1_falls"));
+		Assert.Single(session.log, line => line.StartsWith("analytics: level-1:score"));
+		Assert.True(session.logged("score " + Math.Round(score * 100f) + " submitted"));
+		Assert.Contains("line-record(Clone)/text: " + meters(score) + " M", session.show());
+		session.noErrors();
+	}
+
 	[Theory]
 	[InlineData("Android", "i has_played_before 1|i gifts_regular 50", 50)]
 	[InlineData("ProjectWest", "", 5)]

@@ -216,6 +216,11 @@ public abstract class Character : MonoBehaviour
 			return;
 		}
 
+		if (hasDied && !_runEnded)
+		{
+			endRun();
+		}
+
 		Score.script.restart();
 
 		if (!_runEnded)
