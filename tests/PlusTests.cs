@@ -175,11 +175,13 @@ public class PlusTests
 	[Fact]
 	public void freeCostumesNoticeShowsOnceAndClosesOnTap()
 	{
-		Session session = new Session("ProjectWest");
-		session.run("wait 0.5", "tap", "wait 3.5");
-		Assert.Contains("overlay/text: ALL COSTUMES ARE FREE IN THIS VERSION!", session.show());
+		Session session = Session.started("ProjectWest");
+		string screen = session.show();
+		Assert.Contains("overlay/text: ALL COSTUMES ARE FREE IN THIS VERSION!", screen);
+		Assert.Contains("mode: full (hidden)\nbuttons: \n", screen);
 		session.run("tap", "wait 1");
 		Assert.Null(Player.find("overlay-free-costumes(Clone)"));
+		Assert.Contains("mode: full\nbuttons: icon-restart", session.show());
 		session.run("wait 10", "click icon-restart", "wait 3");
 		Assert.Equal(2, levelStarts(session));
 		Assert.DoesNotContain("ALL COSTUMES ARE FREE", session.show());

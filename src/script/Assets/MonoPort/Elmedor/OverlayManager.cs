@@ -24,8 +24,14 @@ public class OverlayManager : MonoBehaviour
         parseOverlays();
         if (Settings.ALL_COSTUMES_AVAILABLE)
         {
-            add(typeof(OverlayFreeCostumesVersion));
+            GameStates.onLevelCharacterReady += addFreeCostumesVersion;
         }
+    }
+
+    private void addFreeCostumesVersion()
+    {
+        GameStates.onLevelCharacterReady -= addFreeCostumesVersion;
+        add(typeof(OverlayFreeCostumesVersion));
     }
 
     private void parseOverlays()
