@@ -192,6 +192,8 @@ public class Game
 		return new Vector3(point.x, point.y, 0f);
 	}
 
+	static readonly Vector3[] _margin = { Vector3.zero, new Vector3(80f, 0f, 0f), new Vector3(-80f, 0f, 0f), new Vector3(0f, 80f, 0f), new Vector3(0f, -80f, 0f) };
+
 	static Vector3 emptyPoint()
 	{
 		foreach (float y in new[] { 0.6f, 0.75f, 0.45f, 0.9f, 0.3f })
@@ -214,7 +216,7 @@ public class Game
 		{
 			Collider2D collider = go.GetComponent<Collider2D>();
 			Camera camera = collider == null || !collider.enabled || !go.activeInHierarchy ? null : Player.cameraFor(go);
-			if (camera != null && collider.OverlapPoint(camera.ScreenToWorldPoint(point)))
+			if (camera != null && Array.Exists(_margin, offset => collider.OverlapPoint(camera.ScreenToWorldPoint(point + offset))))
 			{
 				return true;
 			}
