@@ -1,4 +1,4 @@
-// Stand-in for the Everyplay plugin: supported, recording kept as state, ReadyForRecording fired on the frame after subscribing.
+// Stand-in for the Everyplay plugin: supported, recording kept as state and printed, ReadyForRecording fired on the frame after subscribing.
 using UnityEngine;
 
 public static class Everyplay
@@ -55,17 +55,22 @@ public static class Everyplay
 	public static void StartRecording()
 	{
 		isRecording = true;
+		Debug.Log("Everyplay: recording starts");
 	}
 
 	public static void StopRecording()
 	{
+		if (isRecording)
+		{
+			Debug.Log("Everyplay: recording stops");
+		}
 		recordingMade |= isRecording;
 		isRecording = false;
 	}
 
 	public static void PlayLastRecording()
 	{
-		Debug.Log("Everyplay: plays the last recording");
+		Debug.Log(recordingMade ? "Everyplay: plays the last recording" : "Everyplay: no recording to play");
 	}
 
 	public static void ShowWithPath(string path)
