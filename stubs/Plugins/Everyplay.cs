@@ -14,9 +14,7 @@ public static class Everyplay
 			_readyForRecording += value;
 			if (_notifier == null)
 			{
-				_notifier = new GameObject("Everyplay");
-				Object.DontDestroyOnLoad(_notifier);
-				_notifier.AddComponent<EveryplayReadyNotifier>();
+				_notifier = Engine.nextFrame("Everyplay", fireReadyForRecording);
 			}
 		}
 		remove { _readyForRecording -= value; }
@@ -25,7 +23,7 @@ public static class Everyplay
 	public static bool isRecording { get; private set; }
 	public static bool recordingMade { get; private set; }
 
-	internal static void fireReadyForRecording()
+	private static void fireReadyForRecording()
 	{
 		_readyForRecording?.Invoke(true);
 	}
@@ -76,14 +74,5 @@ public static class Everyplay
 	public static void ShowWithPath(string path)
 	{
 		Debug.Log("Everyplay: shows " + path);
-	}
-}
-
-internal sealed class EveryplayReadyNotifier : MonoBehaviour
-{
-	private void Update()
-	{
-		Destroy(gameObject);
-		Everyplay.fireReadyForRecording();
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for the servers behind Google Play games services and Amazon GameCircle: what they keep for the player's account, in servers.txt beside the prefs file, one `KIND KEY... VALUE` a line.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -50,13 +49,6 @@ internal static class Servers
 		}
 	}
 
-	internal static void answerLater(Action answer)
-	{
-		GameObject call = new GameObject("server-call");
-		UnityEngine.Object.DontDestroyOnLoad(call);
-		call.AddComponent<ServerCall>().answer = answer;
-	}
-
 	internal static IEnumerable<string[]> find(string kind, int words)
 	{
 		foreach (string line in lines())
@@ -80,16 +72,5 @@ internal static class Servers
 			}
 		}
 		return _lines;
-	}
-}
-
-internal sealed class ServerCall : MonoBehaviour
-{
-	internal Action answer;
-
-	private void Update()
-	{
-		Destroy(gameObject);
-		answer();
 	}
 }

@@ -338,6 +338,14 @@ namespace UnityEngine
 			if (go != null) go.kept = true;
 		}
 
+		internal static GameObject nextFrame(string name, Action action)
+		{
+			GameObject go = new GameObject(name);
+			keep(go);
+			go.AddComponent<NextFrame>().action = action;
+			return go;
+		}
+
 		static void destroyNow(Object obj)
 		{
 			if (obj.destroyed) return;
@@ -474,6 +482,17 @@ namespace UnityEngine
 			Application.pendingOperation = null;
 			loadLevel(level, false);
 			if (op != null) op.done = true;
+		}
+	}
+
+	internal sealed class NextFrame : MonoBehaviour
+	{
+		internal Action action;
+
+		private void Update()
+		{
+			Destroy(gameObject);
+			action();
 		}
 	}
 }

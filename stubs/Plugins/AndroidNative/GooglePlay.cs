@@ -45,7 +45,7 @@ public class GoogleCloudManager : SA_Singleton<GoogleCloudManager>
 
 	public void loadAllStates()
 	{
-		Servers.answerLater(() => dispatch("all_states_loaded"));
+		Engine.nextFrame("server-call", () => dispatch("all_states_loaded"));
 	}
 
 	public void resolveState(int stateKey, byte[] resolvedData, string resolvedVersion)

@@ -41,20 +41,7 @@ namespace UnityEngine.Advertisements
 		{
 			ShowResult result = _initialized ? showResult : ShowResult.Failed;
 			Debug.Log("Unity Ads: video " + result);
-			GameObject video = new GameObject("unity-ads-video");
-			Object.DontDestroyOnLoad(video);
-			video.AddComponent<AdVideo>().closed = () => options?.resultCallback?.Invoke(result);
-		}
-	}
-
-	internal sealed class AdVideo : MonoBehaviour
-	{
-		internal Action closed;
-
-		private void Update()
-		{
-			Destroy(gameObject);
-			closed();
+			Engine.nextFrame("unity-ads-video", () => options?.resultCallback?.Invoke(result));
 		}
 	}
 }
