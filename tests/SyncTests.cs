@@ -120,6 +120,7 @@ public class SyncTests
 	[InlineData("p_daddy_tuxedo", 1, null, true)]
 	[InlineData("p_daddy_tuxedo", 0, 1, true)]
 	[InlineData("p_daddy_tuxedo", 0, null, false)]
+	[InlineData("p_daddy_tuxedo", true, 0, true)]
 	public void conflictRules(string key, object cloudValue, object localValue, object expected)
 	{
 		Session.started();
@@ -170,17 +171,19 @@ public class SyncTests
 		table.set("yes", true);
 		table.set("no", false);
 		table.set("n", 4);
+		table.set("s", "text");
 		string text = table.getSerialized();
-		Assert.Equal(new[] { "hs:12.25f", "n:4i", "no:fb", "yes:tb" }, text.Split(';', StringSplitOptions.RemoveEmptyEntries).OrderBy(pair => pair, StringComparer.Ordinal));
+		Assert.Equal(new[] { "hs:12.25f", "n:4i", "no:fb", "s:texts", "yes:tb" }, text.Split(';', StringSplitOptions.RemoveEmptyEntries).OrderBy(pair => pair, StringComparer.Ordinal));
 		HastableSerializeAble back = new HastableSerializeAble();
 		back.setSerialized(text + "broken;a:b:c;odd:7x;");
 		Assert.Equal(12.25f, back.get("hs"));
 		Assert.Equal(4, back.get("n"));
 		Assert.Equal(true, back.get("yes"));
 		Assert.Equal(false, back.get("no"));
+		Assert.Equal("text", back.get("s"));
 		Assert.Null(back.get("odd"));
 		Assert.Null(back.get("missing"));
-		Assert.Equal(5, back.data.Count);
+		Assert.Equal(6, back.data.Count);
 	}
 
 	[Theory]
@@ -224,8 +227,11 @@ public class SyncTests
 		Assert.Equal("CgkIzNvK4_4MEAIQBA", progression.getAchievementId("level_1_saved_it"));
 		Assert.Equal("CgkIzNvK4_4MEAIQFA", progression.getAchievementId("level_1_5_friend_beaten"));
 		Assert.Equal("CgkIzNvK4_4MEAIQIg", progression.getAchievementId("level_2_300_club"));
-		Assert.Null(progression.getLevelId("walk_in_closet"));
-		Assert.Null(progression.getAchievementId("level_2_10_splits"));
+		Assert.Equal("walk_in_closet", progression.getLevelId("walk_in_closet"));
+		Assert.Equal("level_2_10_splits", progression.getAchievementId("level_2_10_splits"));
+		progression.reportAchievementProgress("level_1_500_falls", 100);
+		Assert.Equal(100d, progression.getAchievementProgress("level_1_500_falls"));
+		Assert.Equal(0d, progression.getAchievementProgress("level_1_20_meter"));
 	}
 
 	[Fact]

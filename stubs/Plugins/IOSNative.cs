@@ -102,6 +102,11 @@ public static class GameCenterManager
 		Debug.Log("Game Center: achievements");
 	}
 
+	public static void ShowLeaderboards()
+	{
+		Debug.Log("Game Center: leaderboards");
+	}
+
 	public static GCLeaderboard GetLeaderboard(string id)
 	{
 		if (!_leaderboards.TryGetValue(id, out GCLeaderboard board))

@@ -15,7 +15,7 @@ public class CollectionScoresIOS : CollectionScores
 		if (res.IsSucceeded)
 		{
 			GCLeaderboard l = GameCenterManager.GetLeaderboard(id);
-			for (int i = 1; i < 30; i++)
+			for (int i = 1; i <= 30; i++)
 			{
 				GCScore s = l.GetScore(i, GCBoardTimeSpan.ALL_TIME, GCCollectionType.FRIENDS);
 				if (s == null)

@@ -80,6 +80,10 @@ public class ContinuousAds : MonoBehaviour
 	}
 
 	private void setupSystem() {
+		if (_numOfActiveSystems == 0) {
+			return;
+		}
+
 		addSystemListeners();
 		initSystem();
 	}
@@ -89,6 +93,10 @@ public class ContinuousAds : MonoBehaviour
 	}
 
 	private void removeSystemListeners() {
+		if (_numOfActiveSystems == 0) {
+			return;
+		}
+
 		_activeAdSystems[getSystemIndex()].onCachedFailed -= systemCacheFailed;
 	}
 
@@ -122,7 +130,7 @@ public class ContinuousAds : MonoBehaviour
 	}
 
 	public bool isAdsShowable() {
-		return !_isAdsShowable;
+		return _isAdsShowable;
 	}
 
 	public void showAds() {
@@ -146,7 +154,9 @@ public class ContinuousAds : MonoBehaviour
 	
 	public void disableAds() {
 		_isAdsEnabled = false;
-		_activeAdSystems[getSystemIndex()].disableAds();
+		if (_numOfActiveSystems > 0) {
+			_activeAdSystems[getSystemIndex()].disableAds();
+		}
 	}
 
 	public void OnApplicationPause(bool pause)

@@ -25,7 +25,7 @@ public class HastableSerializeAble
 			return null;
 		}
 		
-		return getTypeConverted(data[key]);
+		return data[key];
 	}
 	
 	public string getSerialized()
@@ -79,6 +79,10 @@ public class HastableSerializeAble
 		{
 			return ((bool)value ? "t" : "f") + "b";
 		}
+		else if(value is string)
+		{
+			return value + "s";
+		}
 		
 		return string.Empty;
 	}
@@ -107,6 +111,10 @@ public class HastableSerializeAble
 		else if(marker == 'b') // bool
 		{
 			return (str == "t") ? true : false;
+		}
+		else if(marker == 's') // string
+		{
+			return str;
 		}
 
 		return null;

@@ -31,6 +31,7 @@ public class InterstitialBanners : ContinuousAdSystem
 
 	public override void enableAds() {
 		_spawner.startSpawner();
+		getSystem().enableAds();
 	}
 
 	public override void disableAds() {

@@ -119,7 +119,7 @@ public class ProgressionManagerIOS : ProgressionManagerAbstract
 			return;
 		}
 
-		GameCenterManager.SubmitAchievement(100, id);
+		GameCenterManager.SubmitAchievement((float)progress, id);
 	}
 	
 	public override void openAchievements()
@@ -139,7 +139,7 @@ public class ProgressionManagerIOS : ProgressionManagerAbstract
 			return;
 		}
 		
-		GameCenterManager.ShowAchievements();
+		GameCenterManager.ShowLeaderboards();
 	}
 	
 	public override void setHighscore(string levelId, float time)

@@ -87,7 +87,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 	public const string localPlayerId = "me";
 	private static readonly string[] _listing = ("CgkIzNvK4_4MEAIQAg CgkIzNvK4_4MEAIQAw CgkIzNvK4_4MEAIQBQ CgkIzNvK4_4MEAIQBg CgkIzNvK4_4MEAIQBA CgkIzNvK4_4MEAIQBw CgkIzNvK4_4MEAIQCA "
 		+ "CgkIzNvK4_4MEAIQCQ CgkIzNvK4_4MEAIQCg CgkIzNvK4_4MEAIQCw CgkIzNvK4_4MEAIQDA CgkIzNvK4_4MEAIQGA CgkIzNvK4_4MEAIQFw CgkIzNvK4_4MEAIQGQ CgkIzNvK4_4MEAIQDg "
-		+ "CgkIzNvK4_4MEAIQDw CgkIzNvK4_4MEAIQEA CgkIzNvK4_4MEAIQEQ CgkIzNvK4_4MEAIQEg CgkIzNvK4_4MEAIQFA CgkIzNvK4_4MEAIQHQ CgkIzNvK4_4MEAIQHg CgkIzNvK4_4MEAIQHw "
+		+ "CgkIzNvK4_4MEAIQDw CgkIzNvK4_4MEAIQEA CgkIzNvK4_4MEAIQEQ CgkIzNvK4_4MEAIQEg CgkIzNvK4_4MEAIQEw CgkIzNvK4_4MEAIQFA CgkIzNvK4_4MEAIQHQ CgkIzNvK4_4MEAIQHg CgkIzNvK4_4MEAIQHw "
 		+ "CgkIzNvK4_4MEAIQIA CgkIzNvK4_4MEAIQIQ CgkIzNvK4_4MEAIQIg").Split(' ');
 	public Dictionary<string, GPAchievement> achievements = new Dictionary<string, GPAchievement>();
 	public List<string> friendsList = new List<string>();

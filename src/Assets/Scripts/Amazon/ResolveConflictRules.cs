@@ -191,7 +191,7 @@ public class RuleTrueOverFalse : AbstractResolveConflictRule
 	
 	public override void saveResolvedValue(ConflictData data, AbstractSaveDataSystem system)
 	{
-		if(data.newValue is int || data.oldValue is int)
+		if(data.newValue is int)
 		{
 			int? v1 = (int?)data.newValue;
 

@@ -171,11 +171,11 @@ public class AbstractVideoAd : MonoBehaviour {
 		string adsData = PlayerPrefs.GetString (ADS_MAX_PREFIX);
 		// first run
 		if (adsData == null || adsData == string.Empty) {
-			PlayerPrefs.SetString (ADS_MAX_PREFIX, todayFormatted + splitChar + "1");
+			PlayerPrefs.SetString (ADS_MAX_PREFIX, todayFormatted + splitChar + inc.ToString ());
 			return;
 		}
 
-		string[] split = adsData.Split (new char[] { splitChar [0] });
+		string[] split = { adsData.Remove (adsData.LastIndexOf (splitChar [0])), adsData.Substring (adsData.LastIndexOf (splitChar [0]) + 1) };
 		_currentWatched = int.Parse (split [1]);
 
 		_currentWatched += inc;
@@ -184,7 +184,7 @@ public class AbstractVideoAd : MonoBehaviour {
 		int diff = DateTime.Compare (previousSaved, DateTime.Parse (todayFormatted));
 		if (diff < 0) {
 			// new day run
-			_currentWatched = 0;
+			_currentWatched = inc;
 		}
 
 		PlayerPrefs.SetString (ADS_MAX_PREFIX, todayFormatted + splitChar + _currentWatched.ToString ()); 

@@ -122,7 +122,7 @@ public class ProgressionManagerAbstract {
 
 		string newLevelId = levelId;
 
-		newLevelId = _levelIdMapping[levelId] as string;
+		newLevelId = _levelIdMapping[levelId] as string ?? newLevelId;
 		return newLevelId;
 	}
 
@@ -130,7 +130,7 @@ public class ProgressionManagerAbstract {
 
 		string newAchievementId = achievementId;
 
-		newAchievementId = _achievementIdMapping[achievementId] as string;
+		newAchievementId = _achievementIdMapping[achievementId] as string ?? newAchievementId;
 
 		return newAchievementId;
 

@@ -38,7 +38,7 @@ public class ProgressionManagerAndroid : ProgressionManagerAbstract {
 		addAchievementMap (levelId+"_more_than_100_meters_x5", "CgkIzNvK4_4MEAIQEA");
 		addAchievementMap (levelId+"_100_falls", "CgkIzNvK4_4MEAIQEQ");
 		addAchievementMap (levelId+"_250_falls", "CgkIzNvK4_4MEAIQEg");
-		addAchievementMap (levelId+"_500_falls", "CgkIzNvK4_4MEAIQBw");
+		addAchievementMap (levelId+"_500_falls", "CgkIzNvK4_4MEAIQEw");
 		addAchievementMap (levelId+"_5_friend_beaten", "CgkIzNvK4_4MEAIQFA");
 
 
@@ -87,6 +87,7 @@ public class ProgressionManagerAndroid : ProgressionManagerAbstract {
 	}
 
 	private void onFriendsLoaded() {
+		SA_Singleton<GooglePlayManager>.instance.removeEventListener("players_loaded", onFriendsLoaded);
 
 		List<string> friendsIds =  SA_Singleton<GooglePlayManager>.instance.friendsList;
 
