@@ -165,6 +165,19 @@ public class ClosetTests
 	}
 
 	[Fact]
+	public void introKeepsItsStepWhenTheCloudReturnsItsOwnUnwraps()
+	{
+		Session session = Session.started();
+		session.run("click icon-gift", "wait 3", "drag 0 300", "wait 4", "tap");
+		for (int i = 0; i < 2; i++)
+		{
+			session.run("wait 25", "drag 0 300", "wait 4", "tap");
+		}
+		Assert.Equal("2 hint-grey", step());
+		session.noErrors();
+	}
+
+	[Fact]
 	public void introSkippedWhenCostumesUnlocked()
 	{
 		Session session = Session.started();

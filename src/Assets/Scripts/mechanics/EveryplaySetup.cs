@@ -88,6 +88,7 @@ public class EveryplaySetup : MonoBehaviour {
 	}
 
 	public void onReadyForRecording(bool enabled) {
+		CancelInvoke ("fallback");
 		if(SettingsPerformance.script.level >= 2 && Everyplay.IsSupported() && Everyplay.IsRecordingSupported()) {
 	
 			if(PlayerPrefs.GetInt("record-muted") == 1) {

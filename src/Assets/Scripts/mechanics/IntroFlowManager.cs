@@ -35,6 +35,10 @@ public class IntroFlowManager : MonoBehaviour {
 	}
 
 	private void checkStatusAndRun() {
+		if(_currentStep != 0) {
+			return;
+		}
+
 		//already has some progress, sjip of
 		if((GiftManager.getInstance().getPercentageUnlocked() != 0)) {
 			_currentStep = flowItems.Count;

@@ -52,7 +52,7 @@ public class UIButtonEffect : MonoBehaviour
 		_isVisible = false;
 		stopTweener();
 		if (speed > 0)
-			_tweener = HOTween.To(_transform, 0.5f, new TweenParms().Prop("localPosition", _hidePos).Delay(delay).Ease(EaseType.EaseInBack));
+			_tweener = HOTween.To(_transform, speed, new TweenParms().Prop("localPosition", _hidePos).Delay(delay).Ease(EaseType.EaseInBack));
 		else
 			_transform.localPosition = _hidePos;
 	}

@@ -258,6 +258,7 @@ public class PlusMenu : MonoBehaviour
         while (max > 0)
         {
             addGlamour();
+            max--;
             yield return new WaitForSeconds(Random.Range(0.5f, 2f));
         }
     }

@@ -32,7 +32,7 @@ public class PositionTween : MonoBehaviour
 		killTweens();
 		if (speed > 0)
 		{
-			_tweener = HOTween.To(_transform, 0.5f, new TweenParms().Prop("localPosition", positionHide).Delay(delay).Ease(EaseType.EaseInOutQuad).OnComplete(onHidden));;
+			_tweener = HOTween.To(_transform, speed, new TweenParms().Prop("localPosition", positionHide).Delay(delay).Ease(EaseType.EaseInOutQuad).OnComplete(onHidden));;
 		}
 		else
 		{
@@ -49,7 +49,7 @@ public class PositionTween : MonoBehaviour
 		_isVisible = true;
 		gameObject.SetActive(true);
 		killTweens();
-		_tweener = HOTween.To(_transform, 0.5f, new TweenParms().Prop("localPosition", _positionShow).Delay(delay).Ease(EaseType.EaseInOutQuad));
+		_tweener = HOTween.To(_transform, speed, new TweenParms().Prop("localPosition", _positionShow).Delay(delay).Ease(EaseType.EaseInOutQuad));
 	}
 	
 	private void onHidden()

@@ -228,7 +228,7 @@ public class ManagerTransition : MonoBehaviour
 
     private void onRevealed()
     {
-        _isFullyCovered = true;
+        _isFullyCovered = false;
         _square.gameObject.SetActive(false);
 
         _nextLevel = null;

@@ -29,7 +29,10 @@ public class RateMessageBox : MonoBehaviour
 
     public void OnDestroy()
     {
-        MainUI.script.gameObject.SetActive(true);
+        if(MainUI.script)
+        {
+            MainUI.script.gameObject.SetActive(true);
+        }
 
         if (Character.script.gameObject)
         {

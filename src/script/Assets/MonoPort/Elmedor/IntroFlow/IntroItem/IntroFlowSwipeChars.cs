@@ -27,8 +27,8 @@ public class IntroFlowSwipeChars : IntroItem
         if (CharacterSelector.script != null)
         {
             CharacterSelector.script.onNewCharacter -= newCharSelected;
-            ManagerTransition.script.onSceneLoaded -= checkState;
         }
+        ManagerTransition.script.onSceneLoaded -= checkState;
 
         Destroy(_message);
     }
