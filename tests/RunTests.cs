@@ -157,6 +157,7 @@ public class RunTests
 		Assert.True(packs > 5);
 		Assert.Equal(5 + dropped(session) - lying, packs);
 		Assert.Contains("notification/text: " + Math.Min(99, packs), session.show());
+		Assert.Contains(Player.sceneObjects, go => go.GetComponent<Dust>() != null && go.layer == Statics.script.layerIdUI);
 		Assert.True(dropped(session, "gifts:drop-golden") < dropped(session, "gifts:drop "));
 		Assert.All(session.log.Where(line => line.StartsWith("analytics: gifts:drop")), line => Assert.InRange(int.Parse(line.Split(' ').Last()), 1, 5));
 		session.noErrors();
@@ -356,5 +357,26 @@ public class RunTests
 		Assert.Equal(after == 10, ads.isDailyMax());
 		Assert.Equal(max ? 0 : 5, GiftManager.getInstance().getNumberOfAvailableGifts());
 		session.noErrors();
+	}
+
+	[Fact]
+	public void datesWithDashesInTheDeviceCulture()
+	{
+		Session session = new Session(prefs: Session.newPrefs());
+		CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+		try
+		{
+			session.run("wait 4");
+			fall(session);
+			session.run("wait 1.5", "click fall-message", "wait 1");
+			Assert.Equal(DateTime.Today.ToString("d") + "-1", PlayerPrefs.GetString("adsdailymax"));
+			Assert.Equal(10, GiftManager.getInstance().getNumberOfAvailableGifts());
+			Assert.InRange(float.Parse(PlayerPrefs.GetString("daily_highscorelevel_1").Split('-').Last()), 1f, Score.script.getRawScore() + 1f);
+			session.noErrors();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		}
 	}
 }

@@ -117,7 +117,7 @@ public class Tier : UnityEngine.MonoBehaviour
             return;
         }
 
-        UnityEngine.Transform t = this._packs[UnityEngine.Mathf.FloorToInt(this._packs.Count * UnityEngine.Random.value)];
+        UnityEngine.Transform t = this._packs[UnityEngine.Mathf.Min(this._packs.Count - 1, UnityEngine.Mathf.FloorToInt(this._packs.Count * UnityEngine.Random.value))];
         GlamourManager.script.addGlamour(t.position, 1f, 1f, GlamourManager.script.prefabGlamour1);
     }
 

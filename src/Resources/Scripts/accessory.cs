@@ -54,7 +54,7 @@ public abstract class Accessory : PoolItem
 	{
 		if (itemToFollow == null)
 		{
-			Destroy(transform);
+			Destroy(gameObject);
 			return;
 		}
 		// store rotation

@@ -12,6 +12,7 @@ public class AccessoryFree : Accessory
 	#region variable and properties
 	private List<CostumePart> _parts;
 	private List<CostumePart> _softBodyParts;
+	private MeshDistort _softBody;
 	private static Vector2 _softBodyOffsetX = new Vector3(0.1f, 0, 0);
 	private static Vector2 _softBodyPushY = new Vector3(0, -0.1f, 0);
 	private static Vector3 _softBodyPush = new Vector3(.15f, 0, 0);
@@ -24,6 +25,10 @@ public class AccessoryFree : Accessory
 
 	public override void putBackInPool()
 	{
+		if (_softBody != null)
+		{
+			_softBody.onDistort -= onUpdateToSoftBody;
+		}
 		List<CostumePart> parts = getParts();
 		int numOfParts = parts.Count;
 		CostumePart part = null;
@@ -38,6 +43,10 @@ public class AccessoryFree : Accessory
 
 	public void OnDestroy()
 	{
+		if (_softBody != null)
+		{
+			_softBody.onDistort -= onUpdateToSoftBody;
+		}
 		List<CostumePart> parts = getParts();
 		int numOfParts = parts.Count;
 		CostumePart part = null;
@@ -189,6 +198,7 @@ public class AccessoryFree : Accessory
 		var softBody = safeGetCharacterSoftBody(character);
 		if (softBody != null && _softBodyParts.Count > 0 )
 		{
+			_softBody = softBody;
 			softBody.onDistort += onUpdateToSoftBody;
 		}
 	}

@@ -359,7 +359,7 @@ public class ItemSelector : MonoBehaviour
 		Accessory coll2 = item2.gameObject.GetComponent<ClosetItem>().itemScriptRef;
 		if (coll1 == null) 
 		{
-			return -1;
+			return coll2 == null ? 0 : -1;
 		}
 
 		if (coll2 == null)
@@ -375,7 +375,7 @@ public class ItemSelector : MonoBehaviour
 			return -1;
 		}
 
-		return 1;
+		return compareVal1 > compareVal2 ? 1 : 0;
 	}
 
 	private GameObject getClosetItem(string headline, string body, Accessory.Rarity rarity, Accessory scriptRef = null)

@@ -137,6 +137,12 @@ public class SoundEffects : MonoBehaviour{
                 idSources[i].Stop();
             }
         }
+
+        for(int i = 0; i < _notOverwriteAbleSounds.Count; i++) {
+            if(_notOverwriteAbleSounds[i].name == prefab.name) {
+                _notOverwriteAbleSounds[i].Stop();
+            }
+        }
     }
     
     private AudioSource getSource( AudioSource prefab, bool overwriteAble )
@@ -157,6 +163,7 @@ public class SoundEffects : MonoBehaviour{
             
             if(!overwriteAble) {
                 idSources.RemoveAt(0);
+                _notOverwriteAbleSounds.Add(s);
             }
         }
         else {

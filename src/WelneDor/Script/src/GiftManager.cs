@@ -290,6 +290,7 @@ public class GiftManager {
 		} else {
 			_currLuck += 0.02f;
 		}
+		UnityEngine.PlayerPrefs.SetFloat("luck", _currLuck);
 		if(onGiftUnwrapped != null) onGiftUnwrapped();
 	}
 

@@ -72,7 +72,7 @@ public class Pool
 								if (poolItem.gameObject.activeSelf) {
 
 									limit--;
-									if(limit<=0) {					
+									if(limit<0) {					
 										poolItem.putBackInPool ();
 									}
 								}

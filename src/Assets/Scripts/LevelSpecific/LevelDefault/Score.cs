@@ -199,6 +199,8 @@ public class Score : MonoBehaviour
 				}
 				else
 				{
+					_addedLines.Remove(lineCloseTo3);
+					_addFriendLines.Remove(lineCloseTo3 as LineFriend);
 					lineCloseTo3.putBackInPool();
 				}
 			}
@@ -210,6 +212,10 @@ public class Score : MonoBehaviour
 				if (friend.getSprite())
 				{
 					lineFriend.spriteRenderer.sprite = friend.getSprite();
+				}
+				else
+				{
+					lineFriend.spriteRenderer.sprite = lineFriend.originalSprite;
 				}
 				lineFriend.friendImage.transform.localScale = new Vector3(1f, 1f, 1f);
 				lineFriend.textMesh.text = friendText;
@@ -399,7 +405,7 @@ public class Score : MonoBehaviour
 			_dailyHighScore = 0f;
 			return;
 		}
-		string[] array = text.Split(separator[0]);
+		string[] array = { text.Remove(text.LastIndexOf(separator[0])), text.Substring(text.LastIndexOf(separator[0]) + 1) };
 		_dailyHighScore = float.Parse(array[1]);
 		if (_currScore > _dailyHighScore)
 		{
