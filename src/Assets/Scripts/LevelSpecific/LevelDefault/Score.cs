@@ -152,7 +152,7 @@ public class Score : MonoBehaviour
 
 	private void addLine(string type, float distance, DataProfile friend = null)
 	{
-		float linePos = _characterStartPos + distance + 0.15f;
+		float linePos = _characterStartPos + distance + _offsetCorrection;
 		if (type == "record")
 		{
 			LineRecord lineRecord = Pool.get(prefabLineRecord) as LineRecord;
@@ -173,14 +173,14 @@ public class Score : MonoBehaviour
 		else if (type == "dailyrecord")
 		{
 			LineDailyRecord lineDailyRecord = Pool.get(prefabLineDailyRecord) as LineDailyRecord;
-			Line lineCloseTo2 = getLineCloseTo(linePos);
-			if (lineCloseTo2 != null)
+			Line lineCloseTo = getLineCloseTo(linePos);
+			if (lineCloseTo != null)
 			{
-				if (lineCloseTo2.getType() == "friend")
+				if (lineCloseTo.getType() == "friend")
 				{
-					_addFriendLines.Remove(lineCloseTo2 as LineFriend);
+					_addFriendLines.Remove(lineCloseTo as LineFriend);
 				}
-				lineCloseTo2.putBackInPool();
+				lineCloseTo.putBackInPool();
 			}
 			string dailyText = string.Format("{0:0.00}", Math.Round(distance, 2)) + " M";
 			lineDailyRecord.transform.position = new Vector2(linePos, lineDailyRecord.transform.position.y);
@@ -189,19 +189,19 @@ public class Score : MonoBehaviour
 		}
 		else if (type == "friend")
 		{
-			Line lineCloseTo3 = getLineCloseTo(linePos);
+			Line lineCloseTo = getLineCloseTo(linePos);
 			bool addFriendLine = true;
-			if (lineCloseTo3 != null)
+			if (lineCloseTo != null)
 			{
-				if (lineCloseTo3.getType() == "record" || lineCloseTo3.getType() == "dailyrecord")
+				if (lineCloseTo.getType() == "record" || lineCloseTo.getType() == "dailyrecord")
 				{
 					addFriendLine = false;
 				}
 				else
 				{
-					_addedLines.Remove(lineCloseTo3);
-					_addFriendLines.Remove(lineCloseTo3 as LineFriend);
-					lineCloseTo3.putBackInPool();
+					_addedLines.Remove(lineCloseTo);
+					_addFriendLines.Remove(lineCloseTo as LineFriend);
+					lineCloseTo.putBackInPool();
 				}
 			}
 			if (addFriendLine)
@@ -225,13 +225,13 @@ public class Score : MonoBehaviour
 		}
 		else if (type == "previous")
 		{
-			Line lineCloseTo4 = getLineCloseTo(linePos);
+			Line lineCloseTo = getLineCloseTo(linePos);
 			bool addPreviousLine = true;
-			if (lineCloseTo4 != null)
+			if (lineCloseTo != null)
 			{
-				if (lineCloseTo4.getType() == "distance")
+				if (lineCloseTo.getType() == "distance")
 				{
-					lineCloseTo4.putBackInPool();
+					lineCloseTo.putBackInPool();
 				}
 				else
 				{
@@ -249,8 +249,8 @@ public class Score : MonoBehaviour
 		}
 		else if (type == "distance")
 		{
-			Line lineCloseTo5 = getLineCloseTo(linePos);
-			if (lineCloseTo5 == null)
+			Line lineCloseTo = getLineCloseTo(linePos);
+			if (lineCloseTo == null)
 			{
 				LineDistance lineDistance = Pool.get(prefabLineDistance) as LineDistance;
 				lineDistance.transform.position = new Vector2(linePos, lineDistance.transform.position.y);
@@ -310,7 +310,7 @@ public class Score : MonoBehaviour
 		{
 			_lastCheckDistance = 0f;
 			float currDistance = _scriptCharacter.getCurrDistance();
-			float distanceInterval = Mathf.FloorToInt(currDistance / 20f);
+			float distanceInterval = Mathf.FloorToInt(currDistance / _celebrateDist);
 			if (distanceInterval > _lastDistanceInterval)
 			{
 				_lastDistanceInterval = distanceInterval;
@@ -375,13 +375,12 @@ public class Score : MonoBehaviour
 	private void updateScore()
 	{
 		_timeSinceLastUpdate += Time.deltaTime;
-		if (!(_timeSinceLastUpdate < 0.09f))
+		if (!(_timeSinceLastUpdate < _scoreUpdateInterval))
 		{
 			_timeSinceLastUpdate = 0f;
 			_currScore = _scriptCharacter.getCurrDistance();
 			updateDailyHighScore();
-			string scoreAsString = getScoreAsString();
-			_textMeshScore.text = scoreAsString;
+			_textMeshScore.text = getScoreAsString();
 			if (_textRecord != null)
 			{
 				Vector3 localPosition = _textMeshScore.gameObject.transform.localPosition;
@@ -398,20 +397,20 @@ public class Score : MonoBehaviour
 		string separator = "-";
 		string libId = "daily_highscore" + Application.loadedLevelName;
 		string date = DateTime.Today.ToString("d");
-		string text = PlayerPrefs.GetString(libId);
-		if (string.IsNullOrEmpty(text))
+		string storedEntry = PlayerPrefs.GetString(libId);
+		if (string.IsNullOrEmpty(storedEntry))
 		{
 			PlayerPrefs.SetString(libId, date + separator + "0");
 			_dailyHighScore = 0f;
 			return;
 		}
-		string[] array = { text.Remove(text.LastIndexOf(separator[0])), text.Substring(text.LastIndexOf(separator[0]) + 1) };
-		_dailyHighScore = float.Parse(array[1]);
+		string[] dateAndScore = { storedEntry.Remove(storedEntry.LastIndexOf(separator[0])), storedEntry.Substring(storedEntry.LastIndexOf(separator[0]) + 1) };
+		_dailyHighScore = float.Parse(dateAndScore[1]);
 		if (_currScore > _dailyHighScore)
 		{
 			_dailyHighScore = _currScore;
 		}
-		if (DateTime.Compare(DateTime.Parse(array[0]), DateTime.Parse(date)) < 0)
+		if (DateTime.Compare(DateTime.Parse(dateAndScore[0]), DateTime.Parse(date)) < 0)
 		{
 			_dailyHighScore = 0f;
 		}
