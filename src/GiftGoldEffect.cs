@@ -75,7 +75,7 @@ public class GiftGoldEffect : PoolItem
 			item = _items[i];
 			tween = _tweens[i];
 			tween.Kill();
-			tween = HOTween.To (item, timeChange, new TweenParms().Prop("ratio", (object)0f).Delay(0).Ease(EaseType.EaseInOutSine));
+			tween = HOTween.To (item, timeChange, new TweenParms().Prop("ratio", 0f).Delay(0).Ease(EaseType.EaseInOutSine));
 			_tweens[i]=tween;
 		}
 
@@ -117,7 +117,7 @@ public class GiftGoldEffect : PoolItem
 		patternScript.endRotation = _endRotation;
 		patternScript.color = color;
 		patternScript.ratio = 0;
-		Tweener tween = HOTween.To (patternScript, speed, new TweenParms().Prop("ratio", (object)1f).Delay(0).Ease(EaseType.EaseOutSine).OnComplete(patternDone));
+		Tweener tween = HOTween.To (patternScript, speed, new TweenParms().Prop("ratio", 1f).Delay(0).Ease(EaseType.EaseOutSine).OnComplete(patternDone));
 		
 		if (Random.value<0.2f){
 			GlamourManager.script.addGlamour(Vector3.zero, 4, 4, GlamourManager.script.prefabGlamourGoldText);

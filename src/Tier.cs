@@ -145,7 +145,7 @@ public class Tier : UnityEngine.MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            ratio = 1f / (float)(count - 1) * (float)i;
+            ratio = 1f / (count - 1) * i;
             t = this._packs[i];
             t.gameObject.GetComponent<UnityEngine.CircleCollider2D>().radius = 0.5f + this._colliderScale * ratio;
             t.GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.Lerp(t.GetComponent<UnityEngine.Renderer>().material.color, this.colorShadow, ratio);

@@ -107,7 +107,7 @@ public class GiftUnwrapping : MonoBehaviour
 	}
 	private void readyToUnpack()
 	{
-		_giftToUnwrap = (Pool.get(GiftManager.getInstance().isGiftGolden() ? prefabGiftGolden : prefabGiftRegular) as MonoBehaviour).gameObject;
+		_giftToUnwrap = Pool.get(GiftManager.getInstance().isGiftGolden() ? prefabGiftGolden : prefabGiftRegular).gameObject;
 		_giftToUnwrap.transform.position = _giftStartPos;
 		GiftUnwrapable gift = _giftToUnwrap.GetComponent<GiftUnwrapable>();
 		gift.onGiftUnwrapped += onGiftUnwrapped;

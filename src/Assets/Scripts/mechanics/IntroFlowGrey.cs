@@ -12,7 +12,7 @@ public class IntroFlowGrey : IntroItem {
 		DontDestroyOnLoad(gameObject);
 
 		_hintText = Instantiate(prefabHintText) as GameObject;
-		_messageScript = _hintText.GetComponent<HintMessage>() as HintMessage;
+		_messageScript = _hintText.GetComponent<HintMessage>();
 		_hintText.transform.position = new Vector3(0, Statics.script.halfScreenH-4, 0);
 		DontDestroyOnLoad(_hintText);
 

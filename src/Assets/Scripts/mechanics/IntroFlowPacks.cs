@@ -12,7 +12,7 @@ public class IntroFlowPacks : IntroItem {
 		DontDestroyOnLoad(gameObject);
 
 		_message = Instantiate(prefabHintMessage) as GameObject;
-		_messageScript = _message.GetComponent<HintMessage>() as HintMessage;
+		_messageScript = _message.GetComponent<HintMessage>();
 		_messageScript.hide();
 		DontDestroyOnLoad(_message);
 

@@ -424,12 +424,12 @@ public class Horse : Character
 				amount);
 			dirtManager.addDirt(new Vector3(fallForce.x * -0.6f, fallForce.y, fallForce.z),
 				_bodyEndLeft.position + new Vector3(0, 0.1f, 0),
-				Mathf.RoundToInt((float)amount * 0.3f));
+				Mathf.RoundToInt(amount * 0.3f));
 
 		} else {
 			dirtManager.addDirt(new Vector3(Random.Range(-0f, -3f), 0, fallForce.z),
 				_bodyEndLeft.position + new Vector3(0, 0.1f, 0),
-				Mathf.RoundToInt((float)amount * 1f));
+				Mathf.RoundToInt(amount * 1f));
 		}
 
 	}
