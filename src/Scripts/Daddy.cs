@@ -542,42 +542,42 @@ public class Daddy : Character
 		GameObject goJointLegLeft = new GameObject();
 		GameObject goJointLegRight = new GameObject();
 
-		Rigidbody2D rid;
+		Rigidbody2D rb;
 		SpringJoint2D spr;
 
-		rid = goJointMid.AddComponent<Rigidbody2D>();
+		rb = goJointMid.AddComponent<Rigidbody2D>();
 		spr = goJointMid.AddComponent<SpringJoint2D>();
 		spr.distance = 2;
 		spr.dampingRatio = damping;
 		spr.frequency = frequency;
 
-		rid.isKinematic = true;
+		rb.isKinematic = true;
 		goJointMid.transform.position = body.GetComponent<Rigidbody2D>().transform.position;
 		goJointMid.transform.parent = body.GetComponent<Rigidbody2D>().transform.parent;
 		spr.connectedBody = body.GetComponent<Rigidbody2D>();
 
 		HOTween.To(goJointMid.GetComponent<Rigidbody2D>().transform, speed, new TweenParms().Prop("position", new Vector3(middle, yOffset - 2, 0)).Delay(0f).Ease(EaseType.Linear));
 
-		rid = goJointLeft.AddComponent<Rigidbody2D>();
+		rb = goJointLeft.AddComponent<Rigidbody2D>();
 		spr = goJointLeft.AddComponent<SpringJoint2D>();
 		spr.distance = 2;
 		spr.dampingRatio = damping;
 		spr.frequency = frequency;
 
-		rid.isKinematic = true;
+		rb.isKinematic = true;
 		goJointLeft.transform.position = body.GetComponent<Rigidbody2D>().transform.position;
 		goJointLeft.transform.parent = body.GetComponent<Rigidbody2D>().transform.parent;
 		spr.connectedBody = body.GetComponent<Rigidbody2D>();
 
 		HOTween.To(goJointLeft.GetComponent<Rigidbody2D>().transform, speed, new TweenParms().Prop("position", new Vector3(middle + 2, yOffset - 1, 0)).Delay(0f).Ease(EaseType.Linear));
 
-		rid = goJointRight.AddComponent<Rigidbody2D>();
+		rb = goJointRight.AddComponent<Rigidbody2D>();
 		spr = goJointRight.AddComponent<SpringJoint2D>();
 		spr.distance = 2;
 		spr.dampingRatio = damping;
 		spr.frequency = frequency;
 
-		rid.isKinematic = true;
+		rb.isKinematic = true;
 		goJointRight.transform.position = body.GetComponent<Rigidbody2D>().transform.position;
 		goJointRight.transform.parent = body.GetComponent<Rigidbody2D>().transform.parent;
 		spr.connectedBody = body.GetComponent<Rigidbody2D>();
@@ -587,14 +587,14 @@ public class Daddy : Character
 		//phase 2
 
 		//left leg
-		rid = goJointLegLeft.AddComponent<Rigidbody2D>();
+		rb = goJointLegLeft.AddComponent<Rigidbody2D>();
 		Vector2 legLeftWorldPos = getGroundHitPos(_endLeft);
 		spr = goJointLegLeft.AddComponent<SpringJoint2D>();
 		spr.distance = 0;
 		spr.dampingRatio = damping2;
 		spr.frequency = frequency2;
 
-		rid.isKinematic = true;
+		rb.isKinematic = true;
 		goJointLegLeft.transform.position = _endLeft.transform.position;
 		goJointLegLeft.transform.parent = _legLeft2.GetComponent<Rigidbody2D>().transform.parent;
 		spr.connectedBody = _legLeft2.GetComponent<Rigidbody2D>();
@@ -604,14 +604,14 @@ public class Daddy : Character
 		HOTween.To(goJointLegLeft.GetComponent<Rigidbody2D>().transform, speed * 0.5f, new TweenParms().Prop("position", new Vector3(middle - offset, legLeftWorldPos.y, 0)).Delay(speed * 0.5f).Ease(EaseType.Linear));
 
 		//right leg
-		rid = goJointLegRight.AddComponent<Rigidbody2D>();
+		rb = goJointLegRight.AddComponent<Rigidbody2D>();
 		Vector2 legRightWorldPos = getGroundHitPos(_endRight); 
 		spr = goJointLegRight.AddComponent<SpringJoint2D>();
 		spr.distance = 0;
 		spr.dampingRatio = damping2;
 		spr.frequency = frequency2;
 
-		rid.isKinematic = true;
+		rb.isKinematic = true;
 		goJointLegRight.transform.position = _endRight.transform.position;
 		goJointLegRight.transform.parent = _legRight2.GetComponent<Rigidbody2D>().transform.parent;
 		spr.connectedBody = _legRight2.GetComponent<Rigidbody2D>();

@@ -622,8 +622,8 @@ public class Horse : Character
 		float spring_damping2 = 30f;
 
 		float spring_duration = 0.3f;
-		float spring_duration2 = 2;
-		float spring_duration3 = 4.5f;
+		float spring_offset = 2;
+		float spring_yOffset = 4.5f;
 
 		float centerX = getLegsCenter();
 
@@ -640,7 +640,7 @@ public class Horse : Character
 		sj.connectedBody = body.GetComponent<Rigidbody2D>();
 		HOTween.To(go1.GetComponent<Rigidbody2D>().transform,spring_duration,
 			new TweenParms().Prop("position",
-				new Vector3(centerX, spring_duration3 - 2f, 0f)).Delay(0f).
+				new Vector3(centerX, spring_yOffset - 2f, 0f)).Delay(0f).
 			Ease(EaseType.Linear));
 
 
@@ -657,7 +657,7 @@ public class Horse : Character
 		sj.connectedBody = body.GetComponent<Rigidbody2D>();
 		HOTween.To(go2.GetComponent<Rigidbody2D>().transform,spring_duration,
 			new TweenParms().Prop("position",
-				new Vector3(centerX + 2f, spring_duration3 - 1f, 0f)).Delay(0f).
+				new Vector3(centerX + 2f, spring_yOffset - 1f, 0f)).Delay(0f).
 			Ease(EaseType.Linear));
 
 		// chestfin 3
@@ -673,7 +673,7 @@ public class Horse : Character
 		sj.connectedBody = body.GetComponent<Rigidbody2D>();
 		HOTween.To(go3.GetComponent<Rigidbody2D>().transform,spring_duration,
 			new TweenParms().Prop("position",
-				new Vector3(centerX - 2.5f, spring_duration3 - 1f, 0f)).Delay(0f).
+				new Vector3(centerX - 2.5f, spring_yOffset - 1f, 0f)).Delay(0f).
 			Ease(EaseType.Linear));
 
 		// backFin1
@@ -695,7 +695,7 @@ public class Horse : Character
 			Ease(EaseType.Linear));
 		HOTween.To(go4.GetComponent<Rigidbody2D>().transform,spring_duration * 0.5f,
 			new TweenParms().Prop("position",
-				new Vector3(centerX - spring_duration2, pos.y, 0f)).Delay(spring_duration * 0.5f).
+				new Vector3(centerX - spring_offset, pos.y, 0f)).Delay(spring_duration * 0.5f).
 			Ease(EaseType.Linear));
 
 		// backFin2
@@ -717,7 +717,7 @@ public class Horse : Character
 			Ease(EaseType.Linear));
 		HOTween.To(go5.GetComponent<Rigidbody2D>().transform,spring_duration * 0.5f,
 			new TweenParms().Prop("position",
-				new Vector3(centerX + spring_duration2 * 1.5f, pos.y, 0f)).Delay(spring_duration * 0.5f).
+				new Vector3(centerX + spring_offset * 1.5f, pos.y, 0f)).Delay(spring_duration * 0.5f).
 			OnComplete(charRaised).
 			Ease(EaseType.Linear));
 	}

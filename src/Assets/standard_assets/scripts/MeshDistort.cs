@@ -22,7 +22,7 @@ public class MeshDistort : MonoBehaviour
     private Vector3 _pushOffset2 = new Vector3(0, 0.0f, 2);
     
     private Vector3 _flippedOffset = new Vector3();
-    private int _l;
+    private int _vertexCount;
     
     public delegate void Distort( float offset, float push );
     
@@ -40,10 +40,10 @@ public class MeshDistort : MonoBehaviour
         _jointConnectedBody = _joint.connectedBody.transform;
         
         // store the start vertices info
-        _l = _mesh.vertexCount;
+        _vertexCount = _mesh.vertexCount;
 
-        _vertexStartPos = new Vector3[_l];
-        for (int i = 0; i < _l; i++)
+        _vertexStartPos = new Vector3[_vertexCount];
+        for (int i = 0; i < _vertexCount; i++)
         {
             _vertexStartPos[i] = _mesh.vertices[i];
         }
@@ -85,7 +85,7 @@ public class MeshDistort : MonoBehaviour
 		float distorY;
 		Vector3 tempVerts = Vector3.zero;
 		
-        for( int i = 0; i < _l; i++ )
+        for( int i = 0; i < _vertexCount; i++ )
         {
             start = _vertexStartPos[i];
 			uv = _mesh.uv[i];
