@@ -57,28 +57,28 @@ public class AccessoryManager : MonoBehaviour {
 		string lastSavedDaddy = PlayerPrefs.GetString ("settings-acc-char0");
 		if (lastSavedDaddy != null) {
 			if (lastSavedDaddy != "empty" && lastSavedDaddy != string.Empty && _allItemsByServerId.ContainsKey(lastSavedDaddy)) {
-				_savedEquiped [0] = _allItemsByServerId [lastSavedDaddy];
+				_savedEquiped [(int)Chars.DADDY] = _allItemsByServerId [lastSavedDaddy];
 			}
 			else {
-				_savedEquiped [0] = null;
+				_savedEquiped [(int)Chars.DADDY] = null;
 			}
 		}
 		else {
-			_savedEquiped [0] =  null;
+			_savedEquiped [(int)Chars.DADDY] =  null;
 		}
 
 		// horse
 		string lastSavedHorse = PlayerPrefs.GetString ("settings-acc-char1");
 		if (lastSavedHorse != null) {
 			if (lastSavedHorse != "empty" && lastSavedHorse != string.Empty && _allItemsByServerId.ContainsKey(lastSavedHorse)) {
-				_savedEquiped [1] = _allItemsByServerId [lastSavedHorse];
+				_savedEquiped [(int)Chars.HORSE] = _allItemsByServerId [lastSavedHorse];
 			}
 			else {
-				_savedEquiped [1] = null;
+				_savedEquiped [(int)Chars.HORSE] = null;
 			}
 		}
 		else {
-			_savedEquiped [1] = null;
+			_savedEquiped [(int)Chars.HORSE] = null;
 		}
 	}
 

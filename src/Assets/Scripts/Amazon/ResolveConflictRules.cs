@@ -92,25 +92,25 @@ public class RuleCount : AbstractResolveConflictRule
 	
 	public override void saveResolvedValue(ConflictData data, AbstractSaveDataSystem system)
 	{
-		int? value1 = (int?)data.newValue;
-		int? value2 = (int?)data.oldValue;
+		int? newValue = (int?)data.newValue;
+		int? oldValue = (int?)data.oldValue;
 		
-		if(!value1.HasValue &&  !value2.HasValue)
+		if(!newValue.HasValue &&  !oldValue.HasValue)
 		{
 		}
-		else if (!value2.HasValue && value1.HasValue)
+		else if (!oldValue.HasValue && newValue.HasValue)
 		{
-			system.setInt(data.key, value1.Value);
+			system.setInt(data.key, newValue.Value);
 			fireOnRuleApplied();
 		}
-		else if(!value1.HasValue && value2.HasValue)
+		else if(!newValue.HasValue && oldValue.HasValue)
 		{
-			system.setInt(data.key, value2.Value);
+			system.setInt(data.key, oldValue.Value);
 			fireOnRuleApplied();
 		}
-		else if(value1.HasValue && value2.HasValue)
+		else if(newValue.HasValue && oldValue.HasValue)
 		{
-			system.setInt(data.key, value1.HasValue && value2.HasValue && value1.Value > value2.Value ? value1.Value : value2.Value);
+			system.setInt(data.key, newValue.HasValue && oldValue.HasValue && newValue.Value > oldValue.Value ? newValue.Value : oldValue.Value);
 			fireOnRuleApplied();
 		}
 	}
@@ -122,25 +122,25 @@ public class RuleHighscore : AbstractResolveConflictRule
 	
 	public override void saveResolvedValue(ConflictData data, AbstractSaveDataSystem system)
 	{
-		float? value1 = (float?)data.newValue;
-		float? value2 = (float?)data.oldValue;
+		float? newValue = (float?)data.newValue;
+		float? oldValue = (float?)data.oldValue;
 		
-		if(!value1.HasValue &&  !value2.HasValue)
+		if(!newValue.HasValue &&  !oldValue.HasValue)
 		{
 		}
-		else if (!value2.HasValue && value1.HasValue)
+		else if (!oldValue.HasValue && newValue.HasValue)
 		{
-			system.setFloatIfHigher(data.key, value1.Value);
+			system.setFloatIfHigher(data.key, newValue.Value);
 			fireOnRuleApplied();
 		}
-		else if(!value1.HasValue && value2.HasValue)
+		else if(!newValue.HasValue && oldValue.HasValue)
 		{
-			system.setFloatIfHigher(data.key, value2.Value);
+			system.setFloatIfHigher(data.key, oldValue.Value);
 			fireOnRuleApplied();
 		}
-		else if(value1.HasValue && value2.HasValue)
+		else if(newValue.HasValue && oldValue.HasValue)
 		{
-			system.setFloatIfHigher(data.key, value1.HasValue && value2.HasValue && value1.Value > value2.Value ? value1.Value : value2.Value);
+			system.setFloatIfHigher(data.key, newValue.HasValue && oldValue.HasValue && newValue.Value > oldValue.Value ? newValue.Value : oldValue.Value);
 			fireOnRuleApplied();
 		}
 	}
@@ -161,25 +161,25 @@ public class RuleIntHighOverLow : AbstractResolveConflictRule
 
 	public override void saveResolvedValue(ConflictData data, AbstractSaveDataSystem system)
 	{
-		int? value1 = (int?)data.newValue;
-		int? value2 = (int?)data.oldValue;
+		int? newValue = (int?)data.newValue;
+		int? oldValue = (int?)data.oldValue;
 		
-		if(!value1.HasValue &&  !value2.HasValue)
+		if(!newValue.HasValue &&  !oldValue.HasValue)
 		{
 		}
-		else if (!value2.HasValue && value1.HasValue)
+		else if (!oldValue.HasValue && newValue.HasValue)
 		{
-			system.setIntIfHigher(data.key, value1.Value);
+			system.setIntIfHigher(data.key, newValue.Value);
 			fireOnRuleApplied();
 		}
-		else if(!value1.HasValue && value2.HasValue)
+		else if(!newValue.HasValue && oldValue.HasValue)
 		{
-			system.setIntIfHigher(data.key, value2.Value);
+			system.setIntIfHigher(data.key, oldValue.Value);
 			fireOnRuleApplied();
 		}
-		else if(value1.HasValue && value2.HasValue)
+		else if(newValue.HasValue && oldValue.HasValue)
 		{
-			system.setIntIfHigher(data.key, value1.HasValue && value2.HasValue && value1.Value > value2.Value ? value1.Value : value2.Value);
+			system.setIntIfHigher(data.key, newValue.HasValue && oldValue.HasValue && newValue.Value > oldValue.Value ? newValue.Value : oldValue.Value);
 			fireOnRuleApplied();
 		}
 	}
@@ -193,9 +193,9 @@ public class RuleTrueOverFalse : AbstractResolveConflictRule
 	{
 		if(data.newValue is int)
 		{
-			int? v1 = (int?)data.newValue;
+			int? newValue = (int?)data.newValue;
 
-			if(v1.HasValue && v1.Value == 1)
+			if(newValue.HasValue && newValue.Value == 1)
 			{
 				system.setBoolean(data.key, true);
 				fireOnRuleApplied();
@@ -203,9 +203,9 @@ public class RuleTrueOverFalse : AbstractResolveConflictRule
 		}
 		else
 		{
-			bool? value1 = (bool?)data.newValue;
+			bool? newValue = (bool?)data.newValue;
 			
-			if(value1.HasValue && value1.Value == true)
+			if(newValue.HasValue && newValue.Value == true)
 			{
 				system.setBoolean(data.key, true);
 				fireOnRuleApplied();
