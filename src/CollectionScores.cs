@@ -47,20 +47,20 @@ public class CollectionScores  {
 	}
 
 	public void add(string id, long score) {
-		DataScore dp = get (id);
-		if (dp == null) {
+		DataScore dataScore = get (id);
+		if (dataScore == null) {
 
 			DataProfile dataProfile = friends.get(id);
 			if (dataProfile == null) {
 				return;
 			}
 
-						dp = new DataScore (dataProfile);
-						_scoresOrdered.Add (id, dp);
-						_scores.Add (dp);
+						dataScore = new DataScore (dataProfile);
+						_scoresOrdered.Add (id, dataScore);
+						_scores.Add (dataScore);
 						_count++;
 				} 
-		dp.score = score;
+		dataScore.score = score;
 	}
 
 	public List<DataScore>getList() {

@@ -11,11 +11,11 @@ public class CollectionScoresAmazon : CollectionScores {
 
 	protected override void reload() {
 
-		int num = friends.count ();
+		int numFriends = friends.count ();
 
 		AGSLeaderboardsClient.RequestScoreForPlayerCompleted -= OnRequestScoreForPlayerCompleted;
 		AGSLeaderboardsClient.RequestScoreForPlayerCompleted += OnRequestScoreForPlayerCompleted;
-		for (int i=0; i<num; i++) {
+		for (int i=0; i<numFriends; i++) {
 			AGSLeaderboardsClient.RequestScoreForPlayer(id, friends.getAt(i).id, LeaderboardScope.ALLTIME, 0);
 		}
 	

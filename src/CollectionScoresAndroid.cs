@@ -29,11 +29,11 @@ public class CollectionScoresAndroid : CollectionScores {
 			List<string> friendsIds =  SA_Singleton<GooglePlayManager>.instance.friendsList;
 			if (friendsIds != null) {
 
-				int num = friendsIds.Count;
+				int numFriends = friendsIds.Count;
 				string friendId;
 				GooglePlayerTemplate friend = null;
 				GPScore score = null;
-				for (int i=0; i<num; i++) {
+				for (int i=0; i<numFriends; i++) {
 					friendId = friendsIds[i];
 					
 					friend = SA_Singleton<GooglePlayManager>.instance.GetPlayerById(friendId);

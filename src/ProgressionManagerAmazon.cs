@@ -62,9 +62,9 @@ public class ProgressionManagerAmazon : ProgressionManagerAbstract {
 	private void onAchievementsLoaded(IAchievement[] achievements) {
 		
 		GameCenterPlatform.ShowDefaultAchievementCompletionBanner (true);	
-		int num = achievements.Length;
+		int numAchievements = achievements.Length;
 		IAchievement achievement = null;
-		for (int i=0;i<num;i++) {
+		for (int i=0;i<numAchievements;i++) {
 			achievement = achievements[i];
 			
 			if (_achievementsByName.ContainsKey(achievement.id)) {

@@ -91,10 +91,10 @@ public class ProgressionManagerAndroid : ProgressionManagerAbstract {
 
 		List<string> friendsIds =  SA_Singleton<GooglePlayManager>.instance.friendsList;
 
-		int num = friendsIds.Count;
+		int numFriends = friendsIds.Count;
 		string friendId;
 		GooglePlayerTemplate friend = null;
-		for (int i=0; i<num; i++) {
+		for (int i=0; i<numFriends; i++) {
 			friendId = friendsIds[i];
 
 			friend = SA_Singleton<GooglePlayManager>.instance.GetPlayerById(friendId);

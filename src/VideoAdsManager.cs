@@ -28,9 +28,9 @@ public class VideoAdsManager : MonoBehaviour {
 
 	public AbstractVideoAd getSystem () {
 		if (_system == null) {
-			string briraRaSystem = string.Empty;
-			briraRaSystem = UNITY_ADS;
-			AbstractVideoAd prefab = idToPrefab (briraRaSystem);
+			string systemId = string.Empty;
+			systemId = UNITY_ADS;
+			AbstractVideoAd prefab = idToPrefab (systemId);
 			Debug.Log ("[VideoAdsManager] create " + prefab);
 			_system = (AbstractVideoAd)Instantiate (prefab);
 			_system.transform.parent = transform;

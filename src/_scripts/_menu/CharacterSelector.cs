@@ -83,9 +83,9 @@ public class CharacterSelector : MonoBehaviour {
     }
 
     private int getLastPlayedId() {
-        int ret = characters.Count;
+        int count = characters.Count;
         string lastChar = PlayerPrefs.GetString("settings-last-char");
-        for (int i = 0; i < ret; i++) {
+        for (int i = 0; i < count; i++) {
             if (characters[i].GetComponent<WalkinCharacter>().levelToLoad == lastChar) {
                 return i;
             }

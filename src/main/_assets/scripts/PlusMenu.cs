@@ -12,7 +12,7 @@ public class PlusMenu : MonoBehaviour
     private Transform _btnReplays;
     private Transform _btnFacebook;
     private Transform _btnTwitter;
-    private bool _setRemoveAdsButtonClickable;
+    private bool _removeAdsButtonClickable;
 
 	public void Start () {
         transform.position = Vector3.zero;
@@ -144,9 +144,9 @@ public class PlusMenu : MonoBehaviour
 
     private void setRemoveAdsButtonClickable(bool clickable)
     {
-        _setRemoveAdsButtonClickable = clickable;
+        _removeAdsButtonClickable = clickable;
         
-        if (_setRemoveAdsButtonClickable)
+        if (_removeAdsButtonClickable)
             ColorUtils.setAlpha(_btnRemoveAds.GetComponent<Renderer>(), 1.0f);
         else
             ColorUtils.setAlpha(_btnRemoveAds.GetComponent<Renderer>(), 0.5f);
@@ -167,7 +167,7 @@ public class PlusMenu : MonoBehaviour
 		{
 			Vector2 touchPos = _cameraUI.ScreenToWorldPoint(Input.mousePosition);
 			
-            if (_btnRemoveAds.GetComponent<Collider2D>().OverlapPoint(touchPos) && _setRemoveAdsButtonClickable)
+            if (_btnRemoveAds.GetComponent<Collider2D>().OverlapPoint(touchPos) && _removeAdsButtonClickable)
 			{
 				Analytics.script.trackEvent("plus-menu:remove-ads");
 				SoundEffects.script.play(SoundEffects.script.click);
