@@ -117,15 +117,15 @@ public class GiftManager {
 	}
 
 	int getAvailableGiftsRegular() {
-		int _availableGiftsRegular = SaveDataManager.getInstance().getInt("gifts_regular") - SaveDataManager.getInstance().getInt("gifts_regular_used");
-		if(_availableGiftsRegular < 0) _availableGiftsRegular = 0;
-		return _availableGiftsRegular; 
+		int available = SaveDataManager.getInstance().getInt("gifts_regular") - SaveDataManager.getInstance().getInt("gifts_regular_used");
+		if(available < 0) available = 0;
+		return available; 
 	}
 
 	int getAvailableGiftsGolden() {
-		int _availableGiftsGolden = SaveDataManager.getInstance().getInt("gifts_golden") - SaveDataManager.getInstance().getInt("gifts_golden_used");
-		if(_availableGiftsGolden < 0) _availableGiftsGolden = 0;
-		return _availableGiftsGolden;
+		int available = SaveDataManager.getInstance().getInt("gifts_golden") - SaveDataManager.getInstance().getInt("gifts_golden_used");
+		if(available < 0) available = 0;
+		return available;
 	}
 
 	void removeGiftThatUserAlreadyHas() {
@@ -163,15 +163,15 @@ public class GiftManager {
 	}
 
 	public void giveGiftsRegular(int amount) {
-		int _availableGiftsRegular = SaveDataManager.getInstance().getInt("gifts_regular") + amount;
-		SaveDataManager.getInstance().setInt("gifts_regular", _availableGiftsRegular);
+		int regularTotal = SaveDataManager.getInstance().getInt("gifts_regular") + amount;
+		SaveDataManager.getInstance().setInt("gifts_regular", regularTotal);
 		this._availableGiftsRegular = getAvailableGiftsRegular();
 		fireGiftAmountChanged();
 	}
 
 	public void giveGiftsGolden(int amount) {
-		int _availableGiftsGolden = SaveDataManager.getInstance().getInt("gifts_golden") + amount;
-		SaveDataManager.getInstance().setInt("gifts_golden", _availableGiftsGolden);
+		int goldenTotal = SaveDataManager.getInstance().getInt("gifts_golden") + amount;
+		SaveDataManager.getInstance().setInt("gifts_golden", goldenTotal);
 		this._availableGiftsGolden = getAvailableGiftsGolden();
 		fireGiftAmountChanged();
 	}
@@ -242,7 +242,7 @@ public class GiftManager {
 	}
 
 	Gift getRandomGiftGuaranteed(bool use = true) {
-		Gift getGift = null;
+		Gift pickedGift = null;
 		int maxLength = _probabilityItems.Count;
 
 		float chanceCombined = 0;
@@ -259,7 +259,7 @@ public class GiftManager {
 		for(int i = 0; i < maxLength; i++) {
 			currItem = _probabilityItems[i];
 			if(random >= currItem.chanceStepStart && random <= currItem.chanceStepEnd) {
-				getGift = currItem;
+				pickedGift = currItem;
 				
 				if(use) _probabilityItems.RemoveAt(i);
 
@@ -267,20 +267,20 @@ public class GiftManager {
 			}
 		}
 
-		return getGift;
+		return pickedGift;
 	}
 
 	void giftUnwrapped(Gift gift) {
 		bool goldenGift = isGiftGolden();
 
 		if(goldenGift) {
-			int _availableGiftsGolden = SaveDataManager.getInstance().getInt("gifts_golden_used") + 1;
-			SaveDataManager.getInstance().setInt("gifts_golden_used", _availableGiftsGolden);
+			int goldenUsed = SaveDataManager.getInstance().getInt("gifts_golden_used") + 1;
+			SaveDataManager.getInstance().setInt("gifts_golden_used", goldenUsed);
 			this._availableGiftsGolden = getAvailableGiftsGolden();
 
 		} else {
-			int _availableGiftsRegular = SaveDataManager.getInstance().getInt("gifts_regular_used") + 1;
-			SaveDataManager.getInstance().setInt("gifts_regular_used", _availableGiftsRegular);
+			int regularUsed = SaveDataManager.getInstance().getInt("gifts_regular_used") + 1;
+			SaveDataManager.getInstance().setInt("gifts_regular_used", regularUsed);
 			this._availableGiftsRegular = getAvailableGiftsRegular();
 		}
 

@@ -15,9 +15,9 @@ public class GlamourManager : MonoBehaviour
 	}	
 
 	public void addGlamour(Vector3 pos, float areaW, float areaH,GameObject type){
-		GameObject expl = Pool.get (type).gameObject;
-		expl.transform.position = pos + new Vector3 (Random.Range (-areaW * 0.5f, areaW * 0.5f), Random.Range (-areaH * 0.5f, areaH * 0.5f), 0);
-		expl.transform.rotation = Quaternion.Euler (new Vector3 (0, 0, Mathf.Floor (Random.value * 360 / 90) * 90));
+		GameObject glamour = Pool.get (type).gameObject;
+		glamour.transform.position = pos + new Vector3 (Random.Range (-areaW * 0.5f, areaW * 0.5f), Random.Range (-areaH * 0.5f, areaH * 0.5f), 0);
+		glamour.transform.rotation = Quaternion.Euler (new Vector3 (0, 0, Mathf.Floor (Random.value * 360 / 90) * 90));
 	}
 
 }

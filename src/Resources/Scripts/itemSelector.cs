@@ -223,16 +223,16 @@ public class ItemSelector : MonoBehaviour
 			return;
 		}
 
-		int yPos = Mathf.RoundToInt((_cachedTransform.position.y - _itemSpacing.y) / _itemSpacing.y) % _numOfItems;
-		if(yPos < 0)
+		int itemIndex = Mathf.RoundToInt((_cachedTransform.position.y - _itemSpacing.y) / _itemSpacing.y) % _numOfItems;
+		if(itemIndex < 0)
 		{
-			yPos += _numOfItems;
+			itemIndex += _numOfItems;
 		}
-		yPos = _numOfItems - yPos - 1;
+		itemIndex = _numOfItems - itemIndex - 1;
 
-		if (yPos != _accItemId)
+		if (itemIndex != _accItemId)
 		{
-			_accItemId = yPos;
+			_accItemId = itemIndex;
 
 			if (_accItemId == 0)
 			{
@@ -262,8 +262,8 @@ public class ItemSelector : MonoBehaviour
 	
 	private void buildList()
 	{
-		List<GameObject> WORNCOLLS = _accManager.getActiveAccessories();
-		int numOfCollsWorn = WORNCOLLS.Count;
+		List<GameObject> wornColls = _accManager.getActiveAccessories();
+		int numOfCollsWorn = wornColls.Count;
 
 		_numOfItems = numOfCollsWorn + 1; // plus the natural one.
 
@@ -285,7 +285,7 @@ public class ItemSelector : MonoBehaviour
 
 		for (int i = 1; i < _numOfItems; i++)
 		{
-			acc_script = WORNCOLLS[i - 1].GetComponent<Accessory>();
+			acc_script = wornColls[i - 1].GetComponent<Accessory>();
 			item = getClosetItem( acc_script.headline, acc_script.body, acc_script.rarity, acc_script );
 			infoContainer.Add(item.transform);
 		}

@@ -20,19 +20,19 @@ public class StartHint : HintMessage
 
 	private void add()
 	{
-		int numOfHints = hintsShown();
+		int hintCount = hintsShown();
 		_wasRemoved = false;
-		numOfHints++;
+		hintCount++;
 		_scriptChar = Character.script;
 
-		if (numOfHints > this.numOfHints)
+		if (hintCount > this.numOfHints)
 		{
 			GameStates.onLevelCharacterReady -= add;
 			Destroy(gameObject);
 		}
 		else
 		{
-			PlayerPrefs.SetInt ("hints", numOfHints);
+			PlayerPrefs.SetInt ("hints", hintCount);
 			gameObject.SetActive(true);
 			show();
 		}
