@@ -32,12 +32,10 @@ public class HastableSerializeAble
 	{
 		ICollection keys = data.Keys;
 		String str = string.Empty;
-		string key;
 		object value;
 		
-		foreach (string s in keys)
+		foreach (string key in keys)
 		{
-			key = s;
 			value = data[key];
 			str += key + ":" + applyTypeMarker(value);
 			str += ";";
