@@ -47,9 +47,9 @@ public class CostumeApplier : MonoBehaviour {
 			bool isCurrentlyUsed = false;
 			// check if exists
 			for (int i = 0; i < acivveItemsCount; i++) {
-				string getId = activeItems [i].name;
+				string activeId = activeItems [i].name;
 				// dont remove
-				if (getId == key) {
+				if (activeId == key) {
 					isCurrentlyUsed = true;
 					break;
 				}
@@ -82,9 +82,9 @@ public class CostumeApplier : MonoBehaviour {
 			bool isCurrentlyUsed = false;
 			// check if exists
 			for (int i = 0; i < acivveItemsCount; i++) {
-				string getId = activeItems [i].name;
+				string activeId = activeItems [i].name;
 				// dont remove
-				if (getId == key) {
+				if (activeId == key) {
 					isCurrentlyUsed = true;
 					break;
 				}

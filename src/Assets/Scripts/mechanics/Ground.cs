@@ -51,16 +51,16 @@ public class Ground : MonoBehaviour {
 	private void updateGroundPositions() {
 		int max = _floors.Count;
 		Transform currFloor = null;
-		Vector2 loop = (Vector2)_currPos;
+		Vector2 floorPos = (Vector2)_currPos;
 	
 		for(int i=0; i < max; i++) {
 			currFloor = _floors[i];
 	
-			if(!currFloor.position.Equals(loop) ) {
-				currFloor.position = loop;
+			if(!currFloor.position.Equals(floorPos) ) {
+				currFloor.position = floorPos;
 			}
 	
-			loop += new Vector2(WIDTH, 0);
+			floorPos += new Vector2(WIDTH, 0);
 		}
 	}
 }
